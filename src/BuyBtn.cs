@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BuyBtn : MonoBehaviour
+{
+	public string IapID;
+
+	private void OnClick()
+	{
+	}
+
+	public BuyBtn()
+	{
+	}
+}

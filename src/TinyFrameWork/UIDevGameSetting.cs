@@ -1,0 +1,123 @@
+using UnityEngine;
+using System.Collections;
+
+namespace TinyFrameWork {
+    /// <summary>
+    /// Balance screen for one development stage: three sliders whose ideal ratios come from the
+    /// stage config for the game type.
+    /// </summary>
+    public class UIDevGameSetting :UIBaseWindow {
+
+        UILabel uiTitle;
+        UILabel[] sliderNames = new UILabel[3];
+
+        UISprite uiFillLeft;
+        UISprite uiFillRight;
+
+        UISlider[] sliders = new UISlider[3];
+
+        UILabel uiGameName;
+        UILabel uiGameType;
+
+        /// <summary>
+        /// Stage number is one-based; it selects config columns and exp entries in groups of three.
+        /// </summary>
+        int mSetting = 0;
+
+        public override void InitWindowOnAwake() {
+            windowID = WindowID.WindowID_DevGameSetting;
+            base.InitWindowOnAwake();
+            windowData.colliderMode = UIWindowColliderMode.WithBg;
+            windowData.showMode = UIWindowShowMode.DoNothing;
+
+            GameUtility.FindDeepChild(gameObject, "dialog/closebtn").gameObject.SetActive(false);
+            uiFillLeft = GameUtility.FindDeepChild<UISprite>(gameObject, "content/bar/fill1");
+            uiFillRight = GameUtility.FindDeepChild<UISprite>(gameObject, "content/bar/fill2");
+
+            uiTitle = GameUtility.FindDeepChild<UILabel>(gameObject, "dialog/dialogName");
+
+            for (int i = 0; i < 3; i++) {
+                sliders[i] = GameUtility.FindDeepChild<UISlider>(gameObject, "content/progress" + i);
+                sliderNames[i] = GameUtility.FindDeepChild<UILabel>(gameObject, "content/progress" + i + "/processname");
+
+                EventDelegate.Add(sliders[i].onChange, new EventDelegate.Callback(OnValueChange));
+            }
+
+            uiGameName = GameUtility.FindDeepChild<UILabel>(gameObject, "content/gamename");
+            uiGameType = GameUtility.FindDeepChild<UILabel>(gameObject, "content/gametype");
+
+            var btnOK = GameUtility.FindDeepChild(gameObject, "content/OKBtn").gameObject;
+            UIEventListener.Get(btnOK).onClick = OnClickOKBtn;
+
+            OnValueChange();
+        }
+
+
+        void OnValueChange() {
+            float sum = 0;
+            for (int i = 0; i < 3; i++) {
+                sum += sliders[i].value;
+            }
+
+            // Guards division by zero when every slider is at 0.
+            if (sum == 0) {
+                uiFillLeft.fillAmount = 0.33f;
+                uiFillRight.fillAmount = 0.33f;
+                return;
+            }
+
+            // Fill shares of the bar: the left part is slider 0, the right part slider 2, and the
+            // middle gap is slider 1.
+            uiFillLeft.fillAmount = sliders[0].value / sum;
+            uiFillRight.fillAmount = sliders[2].value / sum;
+        }
+
+        void OnClickOKBtn(GameObject go) {
+            string type = PlayerData.Instance.mGameInfo.mGameType;
+
+            float[] mValues = new float[3];
+            for (int i = 0; i < 3; i ++) {
+                // Column index for stage s and slider i is i+(s-1)*3; the config values are
+                // percentages, scaled to 0-1.
+                var str = Helpers.GetValue(TableManager.Instance.mDevSettingConfig, type, i+(mSetting-1)*3);
+
+                float value = float.Parse(str)*0.01f;
+
+                mValues[i] = value;
+            }
+
+            float[] effects = new float[3];
+            for (int i = 0; i < 3; i++) {
+                // Divides by the largest possible distance from the target, so the effect runs
+                // from 1.5 at the exact value down to 0.5 at the far end. Example: target 0.3,
+                // slider 0.65 gives 1.5-0.35/0.7=1.0.
+                float hight = Mathf.Max(1-mValues[i], mValues[i]);
+                effects[i] = 1.5f - Mathf.Abs(sliders[i].value - mValues[i])/hight;
+            }
+            GameDevPool.Instance.FinishDevSetting(mSetting, effects);
+            UIManager.GetInstance().HideAndDestroyWindow(windowID);
+        }
+
+        public override void ShowWindow() {
+            base.ShowWindow();
+
+            if (showData != null && showData.data != null) {
+                Hashtable table = showData.data;
+                if (table.ContainsKey("setting")) {
+                    int stettingIndex = int.Parse(table["setting"].ToString());
+                    uiTitle.text = TableManager.GetString("dev_stage") + stettingIndex;
+                    mSetting = stettingIndex;
+                    for (int i = 0; i < 3; i++) {
+                        // Same three-per-stage layout as the config, e.g. stage 2 reads exp[3..5].
+                        var exp = PlayerData.Instance.exp[3*(stettingIndex-1)+i];
+                        int devLevel = GameLogic.FormatLevel(exp)[0];
+                        sliderNames[i].text = TableManager.GetString("setting" + stettingIndex + i)
+                            + " Lv." + devLevel;
+                    }
+                    uiGameName.text = PlayerData.Instance.mGameInfo.mGameName;
+                    uiGameType.text = PlayerData.Instance.mGameInfo.mGameTheme + "/" + PlayerData.Instance.mGameInfo.mGameType; 
+                }
+            }
+        }
+    }
+}

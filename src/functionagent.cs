@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FunctionAgent: MonoBehaviour
+{
+	public void ShowBrokenUp()
+	{
+		
+	}
+}
