@@ -136,6 +136,8 @@ public class GameDevPool
 		if (gameInfo == null)
 			return;
 
+		// The stage's window is closed: time resumes where DayTimeUpdate paused it.
+		TimeManager.SetPause (false);
 		for (int i = 0; i < 3; i++) {
 			// Setting 1..3 fills pFits slots 0..2, 3..5 or 6..8.
 			gameInfo.pFits [(setting - 1) * 3 + i] = pFit [i];

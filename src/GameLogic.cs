@@ -274,13 +274,12 @@ public class GameLogic : MonoBehaviour {
         Log("引擎参数 = " + enginbuildparam);
         //引擎研究的影响
         float enginparam = 1;
-        // The engine research bonus is added to enginbuildparam, so enginparam stays 1 and the
-        // value it logs is always 1.
+        // Each researched engine upgrade adds 0.1 * level^1.3 to enginparam.
         for (int i = 0; i < PlayerData.Instance.mEngineLevel.Count; i++)
         {
             if (PlayerData.Instance.mEngineLevel[i] > 0)
             {
-                enginbuildparam += 0.1f * Mathf.Pow(PlayerData.Instance.mEngineLevel[i],1.3f);
+                enginparam += 0.1f * Mathf.Pow(PlayerData.Instance.mEngineLevel[i],1.3f);
             }
 
         }
@@ -513,7 +512,7 @@ public class GameLogic : MonoBehaviour {
         for (int i = 0; i < rand.Count; i++)
         {
             report += "\n";
-            int index = i;
+            int index = rand[i];
             string performe_type = Helpers.GetColumn(TableManager.Instance.mDevSettingConfig, index);
             int value = int.Parse(Helpers.GetValue(TableManager.Instance.mDevSettingConfig, gameInfo.mGameType, index));
             string perform = null;

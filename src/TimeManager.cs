@@ -118,8 +118,7 @@ public class TimeManager : MonoBehaviour
             if (PlayerData.Instance.timeWeak >= 4)
             {
                 PlayerData.Instance.timeWeak = 1;
-                // Salaries are charged only in the else branch, so the December-to-January
-                // rollover charges none.
+                // Salaries are charged at every new month, the December-to-January rollover too.
                 if (PlayerData.Instance.timeMonth >= 12)
                 {
                     PlayerData.Instance.timeMonth = 1;
@@ -128,19 +127,18 @@ public class TimeManager : MonoBehaviour
                 else
                 {
                     PlayerData.Instance.timeMonth++;
-                    // 增加到新的一个月，交工资阿
-                    long toalCost = 0;
-                    foreach (Staff staff in PlayerData.Instance.mStaffs)
-                    {
-                        toalCost += staff.salary;
-                    }
+                }
+                // 增加到新的一个月，交工资阿
+                long toalCost = 0;
+                foreach (Staff staff in PlayerData.Instance.mStaffs)
+                {
+                    toalCost += staff.salary;
+                }
 
-                    // The total is subtracted as negative gold with a localized reason.
-                    if (toalCost > 0)
-                    {
-                        GameLogic.Instance.AddGold(-toalCost, TableManager.GetString("monthcost"));
-                    }
-
+                // The total is subtracted as negative gold with a localized reason.
+                if (toalCost > 0)
+                {
+                    GameLogic.Instance.AddGold(-toalCost, TableManager.GetString("monthcost"));
                 }
             }
             else

@@ -161,8 +161,8 @@ namespace TinyFrameWork
             }
             else if (go.name == "firebtn")
             {
-                // The card's name is read as the staff slot index. A non-numeric name skips the
-                // fire, but the window still closes.
+                // The card's name is read as the staff member's position in the list. A non-numeric
+                // name skips the fire, but the window still closes.
                 string name = go.transform.parent.name;
                 int theIndex = 0;
                 if (int.TryParse(name, out theIndex))
@@ -349,8 +349,8 @@ namespace TinyFrameWork
                 Staff staff = staffList[i];
 
                 GameObject theItemObj;
-                // Cards are reused by looking them up by list position i. New cards are named by i
-                // in hire mode and by staff.index in list mode.
+                // Cards are reused by looking them up by list position i, and new cards are named by
+                // i in both modes.
                 Transform theTransform = GameUtility.FindDeepChild(mTableGrid, i + "");
                 if (theTransform != null)
                 {
@@ -366,7 +366,7 @@ namespace TinyFrameWork
                     }
                     else
                     {
-                        theItemObj.name = staff.index + "";
+                        theItemObj.name = i + "";
                     }
                     theItemObj.SetActive(true);
                 }
