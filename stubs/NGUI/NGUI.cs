@@ -216,6 +216,22 @@ public class UICenterOnChild : MonoBehaviour
 
     public GameObject centeredObject;
 
+    // As NGUI does on enable: the centred child again if it is still shown, else the top one.
+    void OnEnable()
+    {
+        if (centeredObject != null && centeredObject.activeInHierarchy && centeredObject.transform.parent == transform)
+        {
+            CenterOn(centeredObject.transform);
+            return;
+        }
+        Transform top = null;
+        foreach (Transform child in transform)
+        {
+            if (child.gameObject.activeSelf && (top == null || child.localPosition.y > top.localPosition.y)) top = child;
+        }
+        if (top != null) CenterOn(top);
+    }
+
     public void CenterOn(Transform target)
     {
         centeredObject = target != null ? target.gameObject : null;

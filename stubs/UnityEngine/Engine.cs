@@ -73,12 +73,27 @@ namespace UnityEngine
             }
         }
 
-        // Awake for every component of the object and its active children, in order.
+        // Awake, then OnEnable if it has not run since the object was last active, for the object and its active children.
         public static void AwakeTree(GameObject go)
         {
             if (!go.activeInHierarchy) return;
-            foreach (Component c in go.components.ToArray()) CallAwake(c);
+            foreach (Component c in go.components.ToArray())
+            {
+                CallAwake(c);
+                if (c is MonoBehaviour mb && !mb.onEnableCalled && mb.enabled && !mb.destroyed)
+                {
+                    mb.onEnableCalled = true;
+                    Call(mb, "OnEnable", null);
+                }
+            }
             foreach (Transform child in go.transform.children.ToArray()) AwakeTree(child.gameObject);
+        }
+
+        public static void DisableTree(GameObject go)
+        {
+            foreach (Component c in go.components)
+                if (c is MonoBehaviour mb) mb.onEnableCalled = false;
+            foreach (Transform child in go.transform.children) DisableTree(child.gameObject);
         }
 
         public static void DestroyTree(GameObject go)
@@ -238,6 +253,7 @@ namespace UnityEngine
             foreach (GameObject go in created)
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray()) CallAwake(c);
+            foreach (GameObject root in roots.ToArray()) AwakeTree(root);
         }
 
         private static bool Runs(MonoBehaviour b)

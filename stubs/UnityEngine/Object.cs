@@ -96,6 +96,7 @@ namespace UnityEngine
             if (active == value) return;
             active = value;
             if (value && activeInHierarchy) Engine.AwakeTree(this);
+            if (!value) Engine.DisableTree(this);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -230,6 +231,7 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
+        internal bool onEnableCalled;
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 

@@ -35,12 +35,40 @@ public class TestGame : IDisposable
         Host.Start();
     }
 
+    // A save of a company past the tutorial, as the game writes it, edited by the test.
+    public static string Save(Action<PlayerData> edit = null)
+    {
+        PlayerData p = new PlayerData { name = "Acme Games", isTutorial = false, day = 10, timeDay = 2 };
+        if (edit != null) edit(p);
+        return "{\"language\":\"English\",\"player1.2\":" + System.Text.Json.JsonSerializer.Serialize(JsonUtility.ToJson(p)) + "}";
+    }
+
+    // A game rated by its theme fit alone, published the way the publish window does.
+    public GameInfo Publish(string name = "G", float fitTheme = 1f)
+    {
+        GameInfo info = new GameInfo { mGameName = name, mGameTheme = "Sci-Fi", mGameType = "RPG", mGamePlatform = "PC", devcost = 15000 };
+        GameDevPool.Instance.CreateGame(info);
+        info.fitThemeAndType = fitTheme;
+        info.bubble[0] = 0;
+        GameLogic.Instance.PublishGame();
+        return info;
+    }
+
     public void Run(params string[] lines)
     {
         foreach (string line in lines) Host.Execute(line);
     }
 
     public GameObject Find(string path) { return Host.Find(path); }
+
+    public PlayerData Player { get { return PlayerData.Instance; } }
+
+    // Runs game time until the condition holds, at most the given seconds.
+    public bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) Run("wait 0.1");
+        return condition();
+    }
 
     public string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
 
