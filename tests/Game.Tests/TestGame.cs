@@ -59,6 +59,14 @@ public class TestGame : IDisposable
         foreach (string line in lines) Host.Execute(line);
     }
 
+    // Runs the commands and gives back what they printed.
+    public string Run2(params string[] lines)
+    {
+        int from = Output.ToString().Length;
+        Run(lines);
+        return Output.ToString().Substring(from);
+    }
+
     public GameObject Find(string path) { return Host.Find(path); }
 
     public PlayerData Player { get { return PlayerData.Instance; } }
