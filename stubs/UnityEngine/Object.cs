@@ -30,13 +30,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        public static Object Instantiate(Object original)
-        {
-            if (original is GameObject go) return Engine.Instantiate(go);
-            Component c = (Component)original;
-            GameObject clone = Engine.Instantiate(c.gameObject);
-            return clone.components[c.gameObject.components.IndexOf(c)];
-        }
+        public static Object Instantiate(Object original) { return Engine.Instantiate((GameObject)original); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
@@ -64,8 +58,6 @@ namespace UnityEngine
         private readonly Transform mTransform;
 
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { Engine.roots.Add(this); }
 
@@ -165,7 +157,6 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
     }
 
     public class Transform : Component, IEnumerable
