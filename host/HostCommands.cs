@@ -95,11 +95,10 @@ public class HostCommands
     // Every active object under "UI Root" that has a label text or takes clicks.
     private void Show()
     {
-        GameObject root = GameObject.Find("UI Root");
         foreach (GameObject go in EngineLoop.ActiveObjects())
         {
             string path = EngineLoop.PathOf(go);
-            if (root == null || !path.StartsWith("UI Root/")) continue;
+            if (!path.StartsWith("UI Root/")) continue;
             UILabel label = go.GetComponent<UILabel>();
             UIEventListener listener = go.GetComponent<UIEventListener>();
             UIButton button = go.GetComponent<UIButton>();
