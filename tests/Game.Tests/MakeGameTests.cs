@@ -92,12 +92,7 @@ public class MakeGameTests
     {
         using (TestGame game = new TestGame(prefs: TestGame.Save(p => p.fans = 1000)))
         {
-            GameInfo info = new GameInfo { mGameName = "G", mGameTheme = "Sci-Fi", mGameType = "RPG", mGamePlatform = "PC" };
-            GameDevPool.Instance.CreateGame(info);
-            info.fitThemeAndType = fitTheme;
-            info.fitDevSetting = fitSetting;
-            info.bubble[0] = 0;
-            GameLogic.Instance.PublishGame();
+            GameInfo info = game.Publish("G", fitTheme, fitSetting);
 
             Assert.Equal(rate, info.rateArrays[3]);
             for (int i = 0; i < 3; i++) Assert.InRange(info.rateArrays[i], Mathf.Max(rate - 1, 2), Mathf.Min(rate + 1, 10));

@@ -43,12 +43,13 @@ public class TestGame : IDisposable
         return "{\"language\":\"English\",\"player1.2\":" + System.Text.Json.JsonSerializer.Serialize(JsonUtility.ToJson(p)) + "}";
     }
 
-    // A game rated by its theme fit alone, published the way the publish window does.
-    public GameInfo Publish(string name = "G", float fitTheme = 1f)
+    // A game rated by its theme and dev-stage fit, published the way the publish window does.
+    public GameInfo Publish(string name = "G", float fitTheme = 1f, float fitSetting = 0f)
     {
         GameInfo info = new GameInfo { mGameName = name, mGameTheme = "Sci-Fi", mGameType = "RPG", mGamePlatform = "PC", devcost = 15000 };
         GameDevPool.Instance.CreateGame(info);
         info.fitThemeAndType = fitTheme;
+        info.fitDevSetting = fitSetting;
         info.bubble[0] = 0;
         GameLogic.Instance.PublishGame();
         return info;
