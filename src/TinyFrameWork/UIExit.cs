@@ -53,6 +53,10 @@ namespace TinyFrameWork {
             }
         }
 
+        void PlaySoundDelay() {
+            SoundManager.Instance.PlaySound("notificationTyping");
+        }
+
         public void EnterAnimation(EventDelegate.Callback onComplete) {
             if (twScale != null) {
                 twScale.ResetToBeginning();

@@ -177,7 +177,7 @@ public class UIEventListener : MonoBehaviour
 // Lays its active children out top to bottom, in the order its sorting gives.
 public class UITable : MonoBehaviour
 {
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Custom }
 
     public Sorting sorting = Sorting.None;
     public bool repositionNow;
@@ -194,7 +194,7 @@ public class UITable : MonoBehaviour
         {
             if (child.gameObject.activeSelf) list.Add(child);
         }
-        if (sorting == Sorting.Alphabetic || sorting == Sorting.Custom) Sort(list);
+        if (sorting == Sorting.Custom) Sort(list);
         for (int i = 0; i < list.Count; i++) list[i].localPosition = new Vector3(0, -i, 0);
     }
 

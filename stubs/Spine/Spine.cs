@@ -12,7 +12,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation animation;
-        public bool loop;
         public float delay;
         internal float time;
     }
@@ -26,7 +25,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry { animation = new Animation { name = animationName }, loop = loop };
+            TrackEntry entry = new TrackEntry { animation = new Animation { name = animationName } };
             current[trackIndex] = entry;
             Queue(trackIndex).Clear();
             return entry;
@@ -34,7 +33,7 @@ namespace Spine
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            TrackEntry entry = new TrackEntry { animation = new Animation { name = animationName }, loop = loop, delay = delay };
+            TrackEntry entry = new TrackEntry { animation = new Animation { name = animationName }, delay = delay };
             if (GetCurrent(trackIndex) == null) current[trackIndex] = entry;
             else Queue(trackIndex).Enqueue(entry);
             return entry;

@@ -162,8 +162,13 @@ namespace UnityEngine
             {
                 string dir = Path.GetDirectoryName(Engine.DataPath("Resources/" + path));
                 string name = Path.GetFileName(path);
-                if (!Directory.Exists(dir) || Directory.GetFiles(dir, name + ".*").Length == 0) return null;
-                return new AudioClip { name = name };
+                string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*") : new string[0];
+                if (files.Length == 0) return null;
+                // The clip lasts as long as its WAV header says.
+                using (NAudio.Wave.WaveFileReader wav = new NAudio.Wave.WaveFileReader(files[0]))
+                {
+                    return new AudioClip { name = name, length = (float)wav.TotalTime.TotalSeconds };
+                }
             }
             return Load(path);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, spring, easeInOutQuart }
+    public enum EaseType { spring, easeInOutQuart }
 
     private Hashtable args;
     private bool moves;

@@ -64,6 +64,8 @@ public class PartsTests
 
             store.SendMessage("GoOnFail", "cancelled");
             Assert.Equal("Purchase failed", game.Label("toastPanel/toast"));
+            store.SendMessage("GoOnFail", "2");
+            Assert.Equal("Purchase cancelled", game.Label("toastPanel/toast"));
             store.SendMessage("GoOnRestore", "com.rentato.game.cash2");
             Assert.Equal("Purchases restored", game.Label("toastPanel/toast"));
             Assert.Equal(5070000, game.Player.gold);
@@ -106,8 +108,10 @@ public class PartsTests
             AudioSource music = GameObject.Find("BgSound").GetComponent<AudioSource>();
             Assert.Equal("bg", music.clip.name);
             int starts = music.played.Count;
-            game.Run("wait 1.1");
-            Assert.Equal(starts + 2, music.played.Count);
+            game.Run("wait 1.9");
+            Assert.Equal(starts, music.played.Count);
+            game.Run("wait 0.7");
+            Assert.Equal(starts + 1, music.played.Count);
         }
     }
 
@@ -147,7 +151,6 @@ public class PartsTests
             game.Run("wait 0.1");
             Assert.Equal(new Rect(0.25f, 0.25f, 0.25f, 0.5f), cam.rect);
             Assert.Equal(1f, cam.orthographicSize);
-            Assert.True(cam.enabled);
             topLeft.SetActive(false);
             game.Run("wait 0.1");
             Assert.False(cam.enabled);

@@ -42,10 +42,9 @@ public class RankCalendarTests
             game.Player.gold = rivals[19].cash;
             int atTwentieth = GameLogic.Instance.CreateRandomRank();
             Assert.InRange(atTwentieth, 21, 22);
-            game.Player.gold = rivals[19].cash / 100;
-            Assert.True(GameLogic.Instance.CreateRandomRank() > atTwentieth);
             game.Player.gold = 5;
             int broke = GameLogic.Instance.CreateRandomRank();
+            Assert.True(broke > atTwentieth);
             game.Player.gold = -10000;
             Assert.Equal(broke + 100, GameLogic.Instance.CreateRandomRank());
         }

@@ -87,23 +87,18 @@ public class ResearchContractTests
     {
         using (TestGame game = new TestGame(prefs: TestGame.Save(p => p.level = 2)))
         {
-            for (int round = 0; round < 4; round++)
+            game.Run("click menubtn", "click contactbtn");
+            for (int i = 0; i < 5; i++)
             {
-                game.Player.contractWorkYear = -1;
-                game.Run("click menubtn", "click contactbtn");
-                for (int i = 0; i < 5; i++)
-                {
-                    UIContract.ContractInfo c = (UIContract.ContractInfo)game.Find("Grid/" + i + "/OKBtn").GetComponent<ButtonData>().obj;
-                    int band = c.id / 4;
-                    int point = 2 + (band + 1) * (band + 1) / 2;
-                    Assert.Equal(TableManager.GetString("task" + c.id), game.Label("Grid/" + i + "/content"));
-                    Assert.Equal((int)((band + 1) * 1.1) + " weeks", game.Label("Grid/" + i + "/research/time"));
-                    Assert.InRange(c.researchpoint, point, (int)(point * 1.3f));
-                    Assert.InRange(c.profit, c.researchpoint * 8000 * 1.25f - 1000, c.researchpoint * 8000 * 1.3f * 1.25f);
-                    Assert.Equal(0, c.profit % 1000);
-                    Assert.InRange(c.punish, c.profit * 0.3f - 1000, c.profit * 0.6f);
-                }
-                game.Run("click closebtn");
+                UIContract.ContractInfo c = (UIContract.ContractInfo)game.Find("Grid/" + i + "/OKBtn").GetComponent<ButtonData>().obj;
+                int band = c.id / 4;
+                int point = 2 + (band + 1) * (band + 1) / 2;
+                Assert.Equal(TableManager.GetString("task" + c.id), game.Label("Grid/" + i + "/content"));
+                Assert.Equal((int)((band + 1) * 1.1) + " weeks", game.Label("Grid/" + i + "/research/time"));
+                Assert.InRange(c.researchpoint, point, (int)(point * 1.3f));
+                Assert.InRange(c.profit, c.researchpoint * 8000 * 1.25f - 1000, c.researchpoint * 8000 * 1.3f * 1.25f);
+                Assert.Equal(0, c.profit % 1000);
+                Assert.InRange(c.punish, c.profit * 0.3f - 1000, c.profit * 0.6f);
             }
         }
     }

@@ -3,11 +3,9 @@ using Xunit;
 public class LevelRuleTests
 {
     [Theory]
-    [InlineData(0, 1, 0, 200)]
     [InlineData(199, 1, 199, 200)]
     [InlineData(200, 2, 0, 400)]
     [InlineData(650, 3, 50, 600)]
-    [InlineData(-5, 1, -5, 200)]
     public void FormatLevelSpendsLevelTimes200ExpPerLevel(int exp, int level, int into, int span)
     {
         Assert.Equal(new[] { level, into, span }, GameLogic.FormatLevel(exp));

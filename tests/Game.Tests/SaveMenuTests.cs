@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using TinyFrameWork;
 using UnityEngine;
 using Xunit;
@@ -101,8 +102,11 @@ public class SaveMenuTests
 
             game.Run("click shopbtn", "key escape");
             Assert.False(game.Shown(WindowID.WindowID_Shop));
-            game.Run("key escape");
+            AudioSource effects = SoundManager.Instance.GetComponent<AudioSource>();
+            int played = effects.played.Count;
+            game.Run("key escape", "wait 1.3");
             Assert.True(game.Shown(WindowID.WindowID_Exit));
+            Assert.Equal(2, effects.played.Skip(played).Count(c => c.name == "notificationTyping"));
             game.Run("click leftBtn");
             Assert.False(game.Shown(WindowID.WindowID_Exit));
             game.Run("click menubtn", "click exit");
