@@ -50,6 +50,12 @@ public class HostCommands
     {
         GameObject go = Find(path);
         if (go == null) return;
+        string front = WindowInFront(go);
+        if (front != null)
+        {
+            output.WriteLine(path + " is behind " + front);
+            return;
+        }
         UIButton button = go.GetComponent<UIButton>();
         if (button != null && !button.isEnabled)
         {
@@ -57,6 +63,18 @@ public class HostCommands
             return;
         }
         go.SendMessage("OnClick");
+    }
+
+    // A window's full-screen collider takes the taps on everything drawn before it: the window in front of the object, or null.
+    private static string WindowInFront(GameObject target)
+    {
+        string front = null;
+        foreach (GameObject go in EngineLoop.ActiveObjects())
+        {
+            if (go == target) front = null;
+            else if (go.GetComponent<BoxCollider>() != null) front = go.transform.parent.name;
+        }
+        return front;
     }
 
     private void Type(string arg)

@@ -48,6 +48,10 @@ namespace TinyFrameWork
             shownWindows[id] = window;
             showOrder.Remove(id);
             showOrder.Add(id);
+            if (window.windowData.colliderMode != UIWindowColliderMode.None)
+            {
+                AddColliderBg(window);
+            }
             window.showData = data;
             window.ResetWindow();
             window.ShowWindow();
@@ -164,6 +168,19 @@ namespace TinyFrameWork
             window = go.GetComponent<UIBaseWindow>();
             allWindows[id] = window;
             return window;
+        }
+
+        //带碰撞框的窗口放到最前面，窗口后面的全屏碰撞框挡住它后面的点击
+        private void AddColliderBg(UIBaseWindow window)
+        {
+            window.transform.SetAsLastSibling();
+            if (window.transform.Find("ColliderBg") == null)
+            {
+                GameObject bg = new GameObject("ColliderBg");
+                bg.AddComponent<BoxCollider>();
+                bg.transform.parent = window.transform;
+                bg.transform.SetAsFirstSibling();
+            }
         }
 
         //场景重新加载后，旧场景的窗口已经销毁

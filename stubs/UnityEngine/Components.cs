@@ -1,4 +1,4 @@
-// Stand-in for Unity's built-in components and assets: Camera, TextMesh, SpriteRenderer, AudioSource, AudioClip, TextAsset.
+// Stand-in for Unity's built-in components and assets: Camera, TextMesh, SpriteRenderer, BoxCollider, AudioSource, AudioClip, TextAsset.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,6 +29,11 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Color color = Color.white;
+    }
+
+    // Covers the whole screen: a tap lands on it instead of on what is drawn behind it.
+    public class BoxCollider : Component
+    {
     }
 
     public class AudioClip : Object

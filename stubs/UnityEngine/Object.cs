@@ -193,6 +193,21 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
+        // Sibling order is drawing order: the last child is drawn in front. A root keeps its place.
+        public void SetAsFirstSibling()
+        {
+            if (mParent == null) return;
+            mParent.children.Remove(this);
+            mParent.children.Insert(0, this);
+        }
+
+        public void SetAsLastSibling()
+        {
+            if (mParent == null) return;
+            mParent.children.Remove(this);
+            mParent.children.Add(this);
+        }
+
         // A '/'-separated path of child names from this transform; inactive children are found too.
         public Transform Find(string path)
         {

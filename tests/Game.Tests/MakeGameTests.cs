@@ -28,6 +28,9 @@ public class MakeGameTests
             {
                 stages++;
                 Assert.True(TimeManager.Pause);
+                int day = game.Player.day;
+                Assert.Contains("menubtn is behind UIDevGameSetting", game.Run2("click menubtn", "wait 10"));
+                Assert.Equal(day, game.Player.day);
                 Assert.Contains(" Lv.1", game.Label("progress0/processname"));
                 game.Run("slide content/progress0 0.4", "click UIDevGameSetting/content/OKBtn");
                 Assert.False(TimeManager.Pause);
@@ -39,7 +42,7 @@ public class MakeGameTests
 
             Assert.True(game.WaitFor(() => game.Find("publishbtnok") != null, 20));
             Assert.Equal(0, game.Player.mGameInfo.bubble[0]);
-            game.Run("click publishbtnok");
+            game.Run("click closebtn", "click publishbtnok");
             Assert.True(game.Shown(WindowID.WindowID_GamePublish));
             Assert.True(game.Find("reward/extra").activeSelf);
             game.Run("wait 1.6", "click UIGamePublish/content/OKBtn");

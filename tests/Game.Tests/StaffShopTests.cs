@@ -111,7 +111,7 @@ public class StaffShopTests
             game.Run("click shopbtn", "click shop0/selectThemeBtn");
             Assert.Equal(230000, game.Player.gold);
             Assert.Equal(200, game.Player.fans);
-            game.Run("click shopbtn");
+            game.Run("click closebtn", "click shopbtn");
             Assert.Equal("Office 2", game.Label("shop2/num"));
             game.Run("click shop2/selectThemeBtn");
             Assert.Equal(30000, game.Player.gold);
