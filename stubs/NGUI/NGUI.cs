@@ -182,9 +182,9 @@ public class UITable : MonoBehaviour
     public Sorting sorting = Sorting.None;
     public bool repositionNow;
 
+    // A Custom order comes from a subclass (SortTable).
     protected virtual void Sort(List<Transform> list)
     {
-        list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
     }
 
     public void Reposition()
