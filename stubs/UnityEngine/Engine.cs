@@ -98,9 +98,18 @@ namespace UnityEngine
 
         public static void DestroyTree(GameObject go)
         {
+            CallOnDestroy(go);
             go.transform.parent = null;
             roots.Remove(go);
             MarkDestroyed(go);
+        }
+
+        // OnDestroy to every behaviour that woke, in the object and its children, before any of them is gone.
+        private static void CallOnDestroy(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy", null);
+            foreach (Transform child in go.transform.children.ToArray()) CallOnDestroy(child.gameObject);
         }
 
         private static void MarkDestroyed(GameObject go)
