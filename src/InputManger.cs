@@ -12,15 +12,14 @@ public class InputManger : MonoBehaviour
 			if (_instance == null) {
 				_instance = FindObjectOfType (typeof(InputManger)) as InputManger;
 			}
-			// Only creates a component when no object of that name exists; if the object exists
-			// without one, null is returned.
+			// Adds the component to the container object, creating the object when it does not exist.
 			if (_instance == null) {
 				string name = "DontDestryContainer";
 				GameObject obj = GameObject.Find (name);
 				if (obj == null) {
 					obj = new GameObject (name);
-					_instance = obj.AddComponent<InputManger> ();
 				}
+				_instance = obj.AddComponent<InputManger> ();
 			}
 			return _instance;
 		}

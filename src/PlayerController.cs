@@ -20,10 +20,7 @@ public class PlayerController : MonoBehaviour
 
     }
 
-    /// <summary>
-    /// Unity never calls a method named Destroy, so Instance is not cleared by this.
-    /// </summary>
-    void Destroy ()
+    void OnDestroy ()
     {
         Instance = null;
     }
@@ -134,7 +131,7 @@ public class PlayerController : MonoBehaviour
         if (index == staffCount) {
             return GetMainPlayerPosition ();
         }
-        return GetStaffPosition (PlayerData.Instance.mStaffs [index].index);
+        return GetStaffPosition (index);
     }
 
     public Vector3 GetMainPlayerPosition ()

@@ -60,6 +60,7 @@ public class ScoreLabelTypeEffect : MonoBehaviour
 
     public void SetTextInfo(string score, string word, float delay = 0)
     {
+        CancelInvoke();
         mScore = score;
         mWord = word;
         mDelay = delay;

@@ -20,8 +20,8 @@ public class TimeManager : MonoBehaviour
                 if (obj == null)
                 {
                     obj = new GameObject(name);
-                    _instance = obj.AddComponent<TimeManager>();
                 }
+                _instance = obj.AddComponent<TimeManager>();
             }
             return _instance;
         }

@@ -786,7 +786,7 @@ public class UIMainMenu : MonoBehaviour
     /// Unregisters the day tick so the time manager stops calling into this object, and clears the
     /// static Instance.
     /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         TimeManager.UnRegsterDayTickAction(this.DayTimeUpdate);
         Instance = null;
@@ -1020,7 +1020,7 @@ public class UIMainMenu : MonoBehaviour
             if (info.sellday % 4 == 0)
             {
                 long totalgold = 0;
-                long mx = 0;
+                long mx = 1;
                 long mxi = 1;
                 for (int i = 0; i < 7; ++i)
                 {
@@ -1034,8 +1034,8 @@ public class UIMainMenu : MonoBehaviour
                     }
 
                     // mx is the largest sale over all 7 weeks, including future ones, so bars are
-                    // scaled against that maximum. If every week sold 0, mx stays 0 and the
-                    // divisions give NaN or infinity.
+                    // scaled against that maximum. If every week sold 0, mx stays 1 and the bars
+                    // stay empty.
                     if (info.selldata[i].sellGold > mx)
                     {
                         mx = info.selldata[i].sellGold;

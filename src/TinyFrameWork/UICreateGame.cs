@@ -102,6 +102,7 @@ namespace TinyFrameWork
             GameCommon.SetButtonEnable(OKBtn, false);
             UIEventListener.Get(OKBtn).onClick = (GameObject go) => {
                 mGameName = uiGameName.text.Trim();
+                if (string.IsNullOrEmpty(mGameName)) return;
 
                 // Cost is computed before the platform is added to platformIP, so the first game
                 // on a platform still pays the IP fee.

@@ -58,18 +58,18 @@ namespace TinyFrameWork
         {
             base.ShowWindow();
             mlbTime.text = PlayerData.Instance.mLastRankTime;
-            // Refresh when the day-of-month differs or the hour differs; the Abs only tests for
-            // any change.
-            if(GlobalData.Instance.mLastRefreshRankDay != DateTime.Now.Day || Mathf.Abs(DateTime.Now.Hour - GlobalData.Instance.mLastRefreshRankHour) > 0)
+            // Refresh when the day differs or the hour differs; the Abs only tests for any change.
+            // Days are counted from 0001-01-01, so a month later on the same day-of-month differs.
+            int today = (DateTime.Now - DateTime.MinValue).Days;
+            if(GlobalData.Instance.mLastRefreshRankDay != today || Mathf.Abs(DateTime.Now.Hour - GlobalData.Instance.mLastRefreshRankHour) > 0)
             {
                 mlbTime.text = GetNowTime();
                 PlayerData.Instance.mLastRankTime = mlbTime.text;
-                // Day-of-month difference, not elapsed days: going from day 30 to day 2 gives 28,
-                // and a month later on the same day gives 0. The Min caps the simulated days at 3.
-                int DeltaDay = Mathf.Abs(DateTime.Now.Day - GlobalData.Instance.mLastRefreshRankDay);
+                // Elapsed days; the Min caps the simulated days at 3.
+                int DeltaDay = Mathf.Abs(today - GlobalData.Instance.mLastRefreshRankDay);
                 GameLogic.Instance.SimulateRankLogic(Mathf.Min(DeltaDay,3));
                 GlobalData.Instance.mLastRefreshRankHour = DateTime.Now.Hour;
-                GlobalData.Instance.mLastRefreshRankDay = DateTime.Now.Day;
+                GlobalData.Instance.mLastRefreshRankDay = today;
             }
 
             // Hide every row first; only rows named by a rank below are turned back on, so stale
@@ -235,16 +235,13 @@ namespace TinyFrameWork
     }
 
     /// <summary>
-    /// Orders companies by cash descending in whole thousands; companies in the same thousand
-    /// compare equal.
+    /// Orders companies by cash descending.
     /// </summary>
     public class CompanyComparer : IComparer<Company>
     {
         public int Compare(Company x, Company y)
         {
-            // Cash in the same thousand gives 0: 12,300 and 12,900 both give 12. The int cast can
-            // overflow past about 2.1 trillion.
-            return (int)(y.cash / 1000) - (int)(x.cash / 1000);
+            return y.cash.CompareTo(x.cash);
         }
     }
 }

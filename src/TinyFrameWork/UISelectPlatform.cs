@@ -192,7 +192,7 @@ namespace TinyFrameWork
             int allMonth = fit * 12 * 4;   // 个平台使用时长, 4:表示估计时间 把一个月分成4周.
             if (i < mCurIndex)     // Old Pratform index < curIndex
             {
-                int pastMonth = ((y - fit * (i + 1)) * 12 + m * 4 + w);      // 已经使用的时间
+                int pastMonth = ((y - fit * (i + 1)) * 12 * 4 + m * 4 + w);      // 已经使用的时间
                 // Integer division: (550-120)/96 is 4, so an old platform loses 0.4% per unit.
                 int t = (oldPVal - newPVal) / allMonth;
                 int tVal = oldPVal - t * pastMonth;
@@ -201,7 +201,7 @@ namespace TinyFrameWork
             }
             else if (i == mCurIndex)     // New Pratform
             {
-                int pastMonth1 = ((y - fit * i) * 12 + m * 4 + w);
+                int pastMonth1 = ((y - fit * i) * 12 * 4 + m * 4 + w);
                 // (550-330)/96 is 2, so the current platform gains 0.2% per unit from 33%.
                 int t = (oldPVal - maxPVal) / allMonth;
                 int tVal = maxPVal + t * pastMonth1;

@@ -131,6 +131,7 @@ namespace TinyFrameWork
 
                 if (PlayerData.Instance.sUnlockTheme.Contains(index))
                 {
+                    GameCommon.SetUIText(go, themes[index]);
                     // In research mode, unlocked themes are greyed out because they cannot be
                     // researched again.
                     if (inRearchMode)

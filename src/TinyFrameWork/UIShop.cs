@@ -96,6 +96,7 @@ namespace TinyFrameWork
                 long costGold = 8000000;
 
                 if (GameLogic.Instance.CheckStaffFull()) return;
+                if (!GameLogic.Instance.CheckGold(costGold)) return;
 
                 Staff staff = GameLogic.Instance.BuyStaff();
 
@@ -152,6 +153,8 @@ namespace TinyFrameWork
             base.InitWindowOnAwake();
             windowData.colliderMode = UIWindowColliderMode.WithBg;
             windowData.showMode = UIWindowShowMode.DoNothing;
+
+            twScale = gameObject.GetComponent<TweenScale>();
 
             GameObject btnClose = GameUtility.FindDeepChild(gameObject, "dialog/closebtn").gameObject;
             UIEventListener.Get(btnClose).onClick = OnClickBtn;

@@ -55,9 +55,12 @@ public class MakeGameTests
     [Fact]
     public void ThePlatformFeeIsPaidOnlyTheFirstTime()
     {
-        using (TestGame game = new TestGame(prefs: TestGame.Save(p => p.platformIP.Add("PC"))))
+        using (TestGame game = new TestGame(prefs: TestGame.Save(p => { p.platformIP.Add("PC"); p.timeYear = 2; p.timeMonth = 1; p.timeWeak = 1; })))
         {
-            game.Run("click menubtn", "click gamebtn", "click selectplatformBtn", "click Table/0");
+            game.Run("click menubtn", "click gamebtn", "click selectplatformBtn");
+            // The current platform's share goes on from the 43.4% of Y1 M12 W4.
+            Assert.Equal("43.6%", game.Label("Table/0/market"));
+            game.Run("click Table/0");
             Assert.Equal("[2aa516]10K[-]", game.Label("cost/costcnt"));
             Assert.False(game.Find("OKBtn").GetComponent<UIButton>().isEnabled);
         }

@@ -75,6 +75,7 @@ public class SaveMenuTests
             game.Run("click menubtn", "click systembtn", "click newgame", "click leftBtn");
             Assert.Null(GameObject.Find("UI Root"));
             Assert.NotNull(GameObject.Find("RestartGame"));
+            Assert.Null(UIMainMenu.Instance);
             game.Run("wait 1");
             Assert.True(game.Shown(WindowID.WindowID_Login));
             Assert.Equal(70000, game.Player.gold);

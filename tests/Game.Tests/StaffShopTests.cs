@@ -84,10 +84,14 @@ public class StaffShopTests
             game.Player.mStaffs.Add(new Staff { index = 4 });
             Assert.True(GameLogic.Instance.CheckStaffFull());
 
-            // Mr.X takes the lowest free seat.
+            // Mr.X costs 8M: refused when short of it, else he takes the lowest free seat.
             game.Player.mStaffs.RemoveAt(1);
-            game.Player.gold = 9000000;
+            game.Player.gold = 7000000;
             game.Run("click shopbtn", "click shop3/selectThemeBtn");
+            Assert.Equal("Not enough money", game.Label("toastPanel/toast"));
+            Assert.Equal(3, game.Player.mStaffs.Count);
+            game.Player.gold = 9000000;
+            game.Run("click shop3/selectThemeBtn");
             Staff mrx = game.Player.mStaffs[3];
             Assert.Equal("Mr.X ", mrx.name);
             Assert.Equal(0, mrx.index);
