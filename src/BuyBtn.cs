@@ -7,8 +7,4 @@ public class BuyBtn : MonoBehaviour
 	private void OnClick()
 	{
 	}
-
-	public BuyBtn()
-	{
-	}
 }

@@ -27,8 +27,6 @@ namespace TinyFrameWork
         /// </summary>
         private long reportcost = 10000L;
 
-        public UIGameHistory() { }
-
         public override void InitWindowOnAwake()
         {
             windowID = WindowID.WindowID_GameHistory;

@@ -13,8 +13,6 @@ namespace TinyFrameWork
         private UILabel uiSkill;
         private GameObject okBtn;
 
-        public UIGamePublish() {}
-	
         public override void InitWindowOnAwake()
         {
             windowID = WindowID.WindowID_GamePublish;

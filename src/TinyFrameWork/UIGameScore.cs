@@ -8,8 +8,6 @@ namespace TinyFrameWork
         private bool dirty = false;
         private GameObject okBtn;
 
-        public UIGameScore() {}
-	
         public override void InitWindowOnAwake()
         {
             windowID = WindowID.WindowID_GameScore;

@@ -8,8 +8,6 @@ namespace TinyFrameWork
         private UILabel mNameLabel;
         private GameObject mPolicyBtn;
 
-        public UILogin() { }
-
         public override void InitWindowOnAwake()
         {
             windowID = WindowID.WindowID_Login;
