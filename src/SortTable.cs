@@ -9,9 +9,8 @@ public class SortTable : UITable
     {
         if (sorting == Sorting.Custom)
         {
-            list.Sort(new System.Comparison<Transform>(SortByName));
+            list.Sort(SortByName);
         }
-        return;
     }
     /// <summary>
     /// Orders rows by numeric name, so "10" follows "9". Names that don't parse count as 0.

@@ -56,7 +56,7 @@ public class TableManager
 	/// </summary>
 	private void ReadTableConfig (Dictionary<string, Dictionary<string, string>> mDic, string name)
 	{
-		TextAsset text = (TextAsset)Resources.Load (name, typeof(TextAsset)) as TextAsset;
+		TextAsset text = Resources.Load (name, typeof(TextAsset)) as TextAsset;
 		string[] lines = text.text.Split ('\n');//按行分割
 		
 		string[] colums = lines [0].Split ("|" [0]);//得到首行

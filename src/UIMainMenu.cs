@@ -906,7 +906,7 @@ public class UIMainMenu : MonoBehaviour
 
             // Progress is days done plus the partial day over the total days. Example: nowDay 5,
             // half a day elapsed, allDay 20 gives (5 + 0.5) / 20 = 0.275.
-            float step = (float)((info.nowDay + partingTickTime) / info.allDay);
+            float step = (info.nowDay + partingTickTime) / info.allDay;
 
             this.uiSlider.value = Mathf.Min(step, 1);
 

@@ -40,7 +40,7 @@ namespace TinyFrameWork {
                 sliders[i] = GameUtility.FindDeepChild<UISlider>(gameObject, "content/progress" + i);
                 sliderNames[i] = GameUtility.FindDeepChild<UILabel>(gameObject, "content/progress" + i + "/processname");
 
-                EventDelegate.Add(sliders[i].onChange, new EventDelegate.Callback(OnValueChange));
+                EventDelegate.Add(sliders[i].onChange, OnValueChange);
             }
 
             uiGameName = GameUtility.FindDeepChild<UILabel>(gameObject, "content/gamename");

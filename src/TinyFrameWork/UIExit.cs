@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace TinyFrameWork {
-    public class UIExit : UIBaseWindow, TinyFrameWork.IWindowAnimation {
+    public class UIExit : UIBaseWindow, IWindowAnimation {
 
         TweenScale twScale;
 

@@ -338,9 +338,9 @@ namespace TinyFrameWork
         {
             // Every card is hidden first. Only those refilled below come back, so leftovers from a
             // longer list stay hidden.
-            foreach (var transform in mTableGrid.transform)
+            foreach (Transform item in mTableGrid.transform)
             {
-                ((Transform)transform).gameObject.SetActive(false);
+                item.gameObject.SetActive(false);
             }
 
             mTransforms.Clear();
