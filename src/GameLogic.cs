@@ -237,7 +237,6 @@ public class GameLogic : MonoBehaviour {
     private long[] GenSellDataByRate(GameInfo gameinfo)
     {
         float rate = gameinfo.rate;
-        int index = gameinfo.mGameIdex;
         // There are seven platforms. selldata is read alongside this array and must not be longer
         // than 7.
         long[] sellcnt = new long[7];

@@ -167,7 +167,6 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void RefreshStaffPosition ()
     {
-        int level = PlayerData.Instance.level;
         for (int i = 0; i < 6; i++) {
             Transform tf = GameUtility.FindDeepChild (mLevelObj, "level" + PlayerData.Instance.level + "/player" + (i + 1));
             if (tf != null) {

@@ -802,7 +802,7 @@ public class UIMainMenu : MonoBehaviour
         for (int i = 0; i < 4; ++i)
         {
             // Shows one marker for each day already passed in the week, up to 4.
-            NGUITools.SetActive(this.uiDayTick[i], i < data.timeDay ? true : false);
+            NGUITools.SetActive(this.uiDayTick[i], i < data.timeDay);
         }
     }
 

@@ -49,7 +49,6 @@ namespace TinyFrameWork
             mBtnCenter = GameUtility.FindDeepChild(gameObject, "content/indocator/pagebtn1").gameObject;
 	        mBtnDataCenter = mBtnCenter.AddComponent<ButtonData>();
 
-            List<GameInfo> mHistory = PlayerData.Instance.gameHistory;
 	        mGameHistorys = PlayerData.Instance.gameHistory;
             mTableGrid = GameUtility.FindDeepChild(gameObject, "content/scrollview/Grid").gameObject;
 	        mUITable = mTableGrid.GetComponent<UITable>();

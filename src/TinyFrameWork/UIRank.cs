@@ -229,8 +229,7 @@ namespace TinyFrameWork
         string GetNowTime()
         {
             // Shown as "year month/day hour:00", for example "2024 3/7 14:00".
-            string dateTime = DateTime.Now.Year + " " + DateTime.Now.Month + "/" + DateTime.Now.Day + " " + DateTime.Now.Hour + ":00";
-            return dateTime;
+            return DateTime.Now.Year + " " + DateTime.Now.Month + "/" + DateTime.Now.Day + " " + DateTime.Now.Hour + ":00";
         }
     }
 

@@ -149,7 +149,6 @@ namespace TinyFrameWork
             UILabel lbDevCost = GameUtility.FindDeepChild<UILabel>(itemObj, "devcost");
             UILabel lbShareIP = GameUtility.FindDeepChild<UILabel>(itemObj, "ip");
             GameObject goTitle = GameUtility.FindDeepChild(itemObj, "iptitle").gameObject;
-            UILabel lbDumpType = GameUtility.FindDeepChild<UILabel>(itemObj, "type");
             UILabel lbMarketResult = GameUtility.FindDeepChild<UILabel>(itemObj, "market");
 
             // get data. 
@@ -183,7 +182,6 @@ namespace TinyFrameWork
             int y = PlayerData.Instance.timeYear -1;
             int m = PlayerData.Instance.timeMonth;
             int w = PlayerData.Instance.timeWeak;
-            int minPVal = 180;
             int maxPVal = 330;
             int oldPVal = 550;
             int newPVal = 120;

@@ -360,14 +360,7 @@ namespace TinyFrameWork
                 else
                 {
                     theItemObj = GameCommon.Instantiate(mTableGrid, mItemObj);
-                    if (isHireMode)
-                    {
-                        theItemObj.name = i + "";
-                    }
-                    else
-                    {
-                        theItemObj.name = i + "";
-                    }
+                    theItemObj.name = i + "";
                     theItemObj.SetActive(true);
                 }
                 // mTransforms is rebuilt in display order; paging and OnCenter index into it.
