@@ -40,7 +40,7 @@ public class GameCommon : MonoBehaviour
 		return null;
 	}
 
-	public static T FindComponet<T> (GameObject parentObj, string name) where T : Component {
+	public static T FindComponent<T> (GameObject parentObj, string name) where T : Component {
 		GameObject obj = FindObject (parentObj, name);
 		
 		if(obj != null){
@@ -118,7 +118,7 @@ public class GameCommon : MonoBehaviour
     /// <summary>
     /// Names that are not found are skipped without an error.
     /// </summary>
-    public static void SetUIVisiable(GameObject winObj, bool visible, params string[] uiName)
+    public static void SetUIVisible(GameObject winObj, bool visible, params string[] uiName)
     {
         for (int i = 0; i < uiName.Length; i++)
         {

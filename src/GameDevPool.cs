@@ -22,7 +22,7 @@ public class GameDevPool
 	{
 		// Every new instance registers a day tick. Reset removes it, so a stale instance stops
 		// ticking.
-		TimeManager.RegsterDayTickAction (DayTimeUpdate);
+		TimeManager.RegisterDayTickAction (DayTimeUpdate);
 	}
 
 	public void CreateGame (GameInfo gameInfo)
@@ -124,7 +124,7 @@ public class GameDevPool
 
 	public void Reset ()
 	{
-		TimeManager.UnRegsterDayTickAction (DayTimeUpdate);
+		TimeManager.UnRegisterDayTickAction (DayTimeUpdate);
 		_instance = null;
 	}
 

@@ -19,7 +19,7 @@ public class GameSellPool
 
 	public GameSellPool ()
 	{
-		TimeManager.RegsterDayTickAction (DayTimeUpdate);
+		TimeManager.RegisterDayTickAction (DayTimeUpdate);
 	}
 
 	public void AddSellGame (GameInfo gameInfo)
@@ -31,7 +31,7 @@ public class GameSellPool
 
 		PlayerData.Instance.mSellInfo = gameInfo;
 
-		InitiSellData (gameInfo);
+		InitSellData (gameInfo);
 	}
 
 	public void DayTimeUpdate ()
@@ -91,11 +91,11 @@ public class GameSellPool
 
 	public void Reset ()
 	{
-		TimeManager.UnRegsterDayTickAction (DayTimeUpdate);
+		TimeManager.UnRegisterDayTickAction (DayTimeUpdate);
 		_instance = null;
 	}
 
-	private void InitiSellData (GameInfo gameInfo)
+	private void InitSellData (GameInfo gameInfo)
 	{
 	}
 }

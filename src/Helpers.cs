@@ -21,7 +21,7 @@ public static class Helpers
 	/// Takes the column keys from the first row only, assuming every row shares that layout;
 	/// returns null when the table has no rows.
 	/// </summary>
-	public static List<string> GetCloumnKeys (this Dictionary<string, Dictionary<string, string>> mDic)
+	public static List<string> GetColumnKeys (this Dictionary<string, Dictionary<string, string>> mDic)
 	{
 		List<string> keys = new List<string> ();
 		Dictionary<string, Dictionary<string, string>>.KeyCollection keyColl = mDic.Keys;
@@ -42,13 +42,13 @@ public static class Helpers
 	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, int row, int colum)
 	{
 		List<string> keyRows = GetRowKeys (mDic);
-		List<string> keyColums = GetCloumnKeys (mDic);
+		List<string> keyColums = GetColumnKeys (mDic);
 		return mDic [keyRows [row]] [keyColums [colum]];
 	}
 
 	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, string rowKey, int colum)
 	{
-		List<string> keyColums = GetCloumnKeys (mDic);
+		List<string> keyColums = GetColumnKeys (mDic);
 		return mDic [rowKey] [keyColums [colum]];
 	}
 
@@ -60,7 +60,7 @@ public static class Helpers
 
 	public static string GetColumn (this Dictionary<string, Dictionary<string, string>> mDic, int col)
 	{
-		List<string> keyColums = GetCloumnKeys (mDic);
+		List<string> keyColums = GetColumnKeys (mDic);
 		return keyColums [col];
 	}
 

@@ -36,7 +36,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        List<Transform> allStaffs = GetAllCharactor ();
+        List<Transform> allStaffs = GetAllCharacters ();
 
         for (int i = 0; i < allStaffs.Count; i++) {
             SkeletonAnimation mAni = allStaffs [i].GetComponent<SkeletonAnimation> ();
@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
 
     public void StopAnimation ()
     {
-        List<Transform> allStaffs = GetAllCharactor ();
+        List<Transform> allStaffs = GetAllCharacters ();
         for (int i = 0; i < allStaffs.Count; i++) {
             SkeletonAnimation mAni = allStaffs [i].GetComponent<SkeletonAnimation> ();
             if (mAni != null && mAni.state != null) {
@@ -100,7 +100,7 @@ public class PlayerController : MonoBehaviour
 
     public void PauseAnimation ()
     {
-        List<Transform> allStaffs = GetAllCharactor ();
+        List<Transform> allStaffs = GetAllCharacters ();
         for (int i = 0; i < allStaffs.Count; i++) {
             SkeletonAnimation mAni = allStaffs [i].GetComponent<SkeletonAnimation> ();
             if (mAni != null && mAni.state != null) {
@@ -111,7 +111,7 @@ public class PlayerController : MonoBehaviour
 
     public void ResumeAnimation ()
     {
-        List<Transform> allStaffs = GetAllCharactor ();
+        List<Transform> allStaffs = GetAllCharacters ();
         for (int i = 0; i < allStaffs.Count; i++) {
             SkeletonAnimation mAni = allStaffs [i].GetComponent<SkeletonAnimation> ();
             if (mAni != null && mAni.state != null) {
@@ -186,7 +186,7 @@ public class PlayerController : MonoBehaviour
 
     public void CheckAndSetToTypeAnimation ()
     {
-        List<Transform> allStaffs = GetAllCharactor ();
+        List<Transform> allStaffs = GetAllCharacters ();
         for (int i = 0; i < allStaffs.Count; i++) {
             SkeletonAnimation mAni = allStaffs [i].GetComponent<SkeletonAnimation> ();
             if (mAni != null && mAni.state != null) {
@@ -214,7 +214,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Main player first, then player1..player6; callers treat position 0 as the main player.
     /// </summary>
-    private List<Transform> GetAllCharactor ()
+    private List<Transform> GetAllCharacters ()
     {
         List<Transform> randomStaffs = new List<Transform> ();
 

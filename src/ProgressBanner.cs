@@ -64,7 +64,7 @@ public class ProgressBanner : MonoBehaviour
         }
     }
 
-    public GameObject ShowProgessBar(Vector3 pos, float allTime, string text, System.Action finishCallBack = null)
+    public GameObject ShowProgressBar(Vector3 pos, float allTime, string text, System.Action finishCallBack = null)
     {
         PlayerController.Instance.StartAnimation("note");
         GameObject gResearch = null;

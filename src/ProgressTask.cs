@@ -70,7 +70,7 @@ public class ProgressTask : MonoBehaviour
         }
     }
 
-    public GameObject ShowProgessBar(Vector3 pos, float allTime, string text, int resarchPoint, System.Action finishCallBack)
+    public GameObject ShowProgressBar(Vector3 pos, float allTime, string text, int resarchPoint, System.Action finishCallBack)
     {
         PlayerController.Instance.StartAnimation("note");
         GameObject gResearch = null;

@@ -16,10 +16,10 @@ public class RestartGame : MonoBehaviour
 	void Start ()
 	{
 		sr = GameObject.Find ("level1").GetComponent<SpriteRenderer> ();
-		StartCoroutine (LoadMainSence ());
+		StartCoroutine (LoadMainScene ());
 	}
 	
-	private IEnumerator LoadMainSence ()
+	private IEnumerator LoadMainScene ()
 	{
 		// Reloads scene 0 asynchronously while this scene shows a fading sprite.
 		asyn = Application.LoadLevelAsync (0);

@@ -65,12 +65,12 @@ public class TimeManager : MonoBehaviour
         }
     }
 
-    public static void RegsterDayTickAction(System.Action action)
+    public static void RegisterDayTickAction(System.Action action)
     {
         Instance.dayTickAction += action;
     }
 
-    public static void UnRegsterDayTickAction(System.Action action)
+    public static void UnRegisterDayTickAction(System.Action action)
     {
         Instance.dayTickAction -= action;
     }

@@ -140,10 +140,10 @@ public class UIMainMenu : MonoBehaviour
         // Index order 0 to 3 is Bug, Design, Skill, Research, matching BubbltType.
         this.tweenScales = new TweenScale[4];
 
-        this.tweenScales[0] = GameCommon.FindComponet<TweenScale>(this.mBugObj, "cnt");
-        this.tweenScales[1] = GameCommon.FindComponet<TweenScale>(this.mDesginObj, "cnt");
-        this.tweenScales[2] = GameCommon.FindComponet<TweenScale>(this.mSkillObj, "cnt");
-        this.tweenScales[3] = GameCommon.FindComponet<TweenScale>(this.mResearchObj, "cnt");
+        this.tweenScales[0] = GameCommon.FindComponent<TweenScale>(this.mBugObj, "cnt");
+        this.tweenScales[1] = GameCommon.FindComponent<TweenScale>(this.mDesginObj, "cnt");
+        this.tweenScales[2] = GameCommon.FindComponent<TweenScale>(this.mSkillObj, "cnt");
+        this.tweenScales[3] = GameCommon.FindComponent<TweenScale>(this.mResearchObj, "cnt");
 
         this.uiMainMenu = GameCommon.FindUI("MainMenu");
 
@@ -258,7 +258,7 @@ public class UIMainMenu : MonoBehaviour
         // half-initialized menu.
         UIMainMenu.Instance = this;
 
-        TimeManager.RegsterDayTickAction(this.DayTimeUpdate);
+        TimeManager.RegisterDayTickAction(this.DayTimeUpdate);
     }
 
     void Start()
@@ -352,7 +352,7 @@ public class UIMainMenu : MonoBehaviour
         {
             this.OpenMenu(false);
             PlayerData.SaveGameData();
-            ProgressBanner.Instance.ShowProgessBar(Vector3.zero, 0.5f, string.Empty);
+            ProgressBanner.Instance.ShowProgressBar(Vector3.zero, 0.5f, string.Empty);
         }
         else if (go.name == "newgame")
         {
@@ -555,7 +555,7 @@ public class UIMainMenu : MonoBehaviour
 
             var newPosition = GameCommon.WorldToScreenPoint(localPosition) + new Vector3(0, 50, 0);
             
-            ProgressBanner.Instance.ShowProgessBar(Vector3.zero, 100, " text", () =>
+            ProgressBanner.Instance.ShowProgressBar(Vector3.zero, 100, " text", () =>
             {
                 this.ShowToast("finish");
             });
@@ -788,7 +788,7 @@ public class UIMainMenu : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        TimeManager.UnRegsterDayTickAction(this.DayTimeUpdate);
+        TimeManager.UnRegisterDayTickAction(this.DayTimeUpdate);
         Instance = null;
     }
 
@@ -977,7 +977,7 @@ public class UIMainMenu : MonoBehaviour
         this.GenBubble(PlayerController.Instance.GetRandomPlayerPosition(), (BubbltType)i, cnt);
     }
 
-    public bool isExsitBubbleOnScreen()
+    public bool isExistBubbleOnScreen()
     {
         for (int i = 0; i < this.mBubbleCache.Count; ++i)
         {

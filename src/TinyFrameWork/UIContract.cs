@@ -92,7 +92,7 @@ namespace TinyFrameWork {
                 var title = TableManager.GetString("contractwork");
                 // The outcome was already rolled in CreateContractInfo; the bar only delays
                 // revealing it. Duration is four times the shown week count.
-                ProgressTask.Instance.ShowProgessBar(screenPost, pInfo.time*4, title, pInfo.researchpoint, () => {
+                ProgressTask.Instance.ShowProgressBar(screenPost, pInfo.time*4, title, pInfo.researchpoint, () => {
                     if (pInfo.success) {
                         string str = string.Format(TableManager.GetString("contractsuccesscontent"), GameCommon.GetGoldString(pInfo.profit));
                         UIManager.GetInstance().ShowMessageBox(TableManager.GetString("contractsuccess"), str, TableManager.GetString("ok"), (GameObject g) => {

@@ -152,7 +152,7 @@ namespace TinyFrameWork
                     PlayerData.Instance.gameHistory[index].report = report;
                     GameCommon.SetUIText(reportObj, report);
                     // The report text is set now but revealed only when the progress bar finishes.
-                    GameObject bar = ProgressBanner.Instance.ShowProgessBar(go.transform.localPosition, 1, "", () =>
+                    GameObject bar = ProgressBanner.Instance.ShowProgressBar(go.transform.localPosition, 1, "", () =>
                     {
                         reportObj.SetActive(true);
                     });

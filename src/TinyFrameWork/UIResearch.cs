@@ -116,7 +116,7 @@ namespace TinyFrameWork
 
                 // Duration grows by level: dNum holds the level at purchase, so level 0 takes 1
                 // unit.
-                ProgressTask.Instance.ShowProgessBar(pos, data.dNum + 1, data.tag, 0, delegate{
+                ProgressTask.Instance.ShowProgressBar(pos, data.dNum + 1, data.tag, 0, delegate{
 
                     // data.id is the mEngineLevel slot that the button was set for in ShowWindow.
                     PlayerData.Instance.mEngineLevel[data.id] ++;

@@ -52,7 +52,7 @@ namespace TinyFrameWork
 
                 Vector3 pos = PlayerController.Instance.GetMainPlayerPosition();
                 Vector3 screenPos = GameCommon.WorldToScreenPoint(pos) + new Vector3(0, 150, 0);
-                ProgressTask.Instance.ShowProgessBar(screenPos, 4f, themes[index], 0, () =>
+                ProgressTask.Instance.ShowProgressBar(screenPos, 4f, themes[index], 0, () =>
                 {
                     // The theme unlocks only when the progress bar finishes, not at payment.
                     PlayerData.Instance.sUnlockTheme.Add(index);

@@ -41,7 +41,7 @@ namespace TinyFrameWork
                 UIManager.GetInstance().ReturnWindow();
             };
 
-            types = Helpers.GetCloumnKeys(TableManager.Instance.mGameConfig);
+            types = Helpers.GetColumnKeys(TableManager.Instance.mGameConfig);
 
             // 获得Grid List模板，并初始化
             GameObject goTable = GameUtility.FindDeepChild(gameObject, "content/scrollview/Table").gameObject;

@@ -190,7 +190,7 @@ namespace TinyFrameWork
                 {
                     GameLogic.Instance.TrainStaff(theIndex);
                     // The bar sits 50 units above the staff member and is given an allTime of 1.
-                    GameObject progress = ProgressBanner.Instance.ShowProgessBar(PlayerController.Instance.GetStaffPosition(theIndex) + new Vector3(0, 50, 0), 1,
+                    GameObject progress = ProgressBanner.Instance.ShowProgressBar(PlayerController.Instance.GetStaffPosition(theIndex) + new Vector3(0, 50, 0), 1,
                         TableManager.GetString("train"), null);
                     ProgressBanner.Instance.SetProgressColor(progress, ProgressBanner.ColorGreen);
                 }

@@ -55,7 +55,7 @@ public class SaveMenuTests
         using (TestGame game = new TestGame(prefs: TestGame.Save()))
         {
             game.Player.gold = 12345;
-            ProgressTask.Instance.ShowProgessBar(Vector3.zero, 2, "task", 0, null);
+            ProgressTask.Instance.ShowProgressBar(Vector3.zero, 2, "task", 0, null);
             game.Run("pause");
             Assert.DoesNotContain("12345", File.ReadAllText(game.PrefsFile));
             game.Run("wait 3.1", "pause");
