@@ -272,26 +272,26 @@ public class GameLogic : MonoBehaviour {
         }
         Log("引擎参数 = " + enginbuildparam);
         //引擎研究的影响
-        float enginparam = 1;
-        // Each researched engine upgrade adds 0.1 * level^1.3 to enginparam.
+        float engineparam = 1;
+        // Each researched engine upgrade adds 0.1 * level^1.3 to engineparam.
         for (int i = 0; i < PlayerData.Instance.mEngineLevel.Count; i++)
         {
             if (PlayerData.Instance.mEngineLevel[i] > 0)
             {
-                enginparam += 0.1f * Mathf.Pow(PlayerData.Instance.mEngineLevel[i],1.3f);
+                engineparam += 0.1f * Mathf.Pow(PlayerData.Instance.mEngineLevel[i],1.3f);
             }
 
         }
-        Log("引擎研究参数参数 = " + enginparam);
+        Log("引擎研究参数参数 = " + engineparam);
         //员工等级的影响
-        float staffPrarm = 1;
+        float staffParam = 1;
         for (int i = 0; i < PlayerData.Instance.mStaffs.Count; i++)
         {
             Staff s = PlayerData.Instance.mStaffs[i];
-            staffPrarm += 0.07f * s.level;
+            staffParam += 0.07f * s.level;
         }
 
-        Log("员工参数 = " + staffPrarm);
+        Log("员工参数 = " + staffParam);
         //按照游戏当前的主题+游戏类型 组合  发型频率
         int randomscore = Helpers.GetRowIndex(TableManager.Instance.mGameConfig, gameinfo.mGameTheme);
         //计算之前50款游戏记录的 题材与游戏类型对当前销量的重复抑制
@@ -309,7 +309,7 @@ public class GameLogic : MonoBehaviour {
         Log("重复参数 = " + dualparam);
         //当前用户等级系数
         float userlevelparam = (0.3f + 0.4f * PlayerData.Instance.level);
-        sellcnt[0] = (long)(sellcnt[0] * enginbuildparam * staffPrarm * enginparam * dualparam);
+        sellcnt[0] = (long)(sellcnt[0] * enginbuildparam * staffParam * engineparam * dualparam);
         int fansrate = 25;
         // Fan sales are sqrt(fans). Once that reaches 625 (25²), it is squashed again to
         // sqrt(x)*25. For example, 1,000,000 fans gives 1000, which becomes about 791.
@@ -395,8 +395,8 @@ public class GameLogic : MonoBehaviour {
         PlayerData.Instance.fans+= fans;
         if (UIMainMenu.Instance)
         {
-            string addmgs = fans>0? TableManager.GetString("fansadd"): TableManager.GetString("fansmin");
-            UIMainMenu.Instance.ShowMsgInfoToast(fans, addmgs);
+            string addMsg = fans>0? TableManager.GetString("fansadd"): TableManager.GetString("fansmin");
+            UIMainMenu.Instance.ShowMsgInfoToast(fans, addMsg);
         }
         if (PlayerData.Instance.fans > PlayerData.Instance.fansLandmark)
         {
@@ -512,7 +512,7 @@ public class GameLogic : MonoBehaviour {
         {
             report += "\n";
             int index = rand[i];
-            string performe_type = Helpers.GetColumn(TableManager.Instance.mDevSettingConfig, index);
+            string performType = Helpers.GetColumn(TableManager.Instance.mDevSettingConfig, index);
             int value = int.Parse(Helpers.GetValue(TableManager.Instance.mDevSettingConfig, gameInfo.mGameType, index));
             string perform = null;
             if (value == 100)
@@ -531,7 +531,7 @@ public class GameLogic : MonoBehaviour {
             {
                 perform = TableManager.GetString("not_all_important");
             }
-            report += string.Format(TableManager.GetString("devsettingerform"), performe_type, gameInfo.mGameType, perform);
+            report += string.Format(TableManager.GetString("devsettingerform"), performType, gameInfo.mGameType, perform);
         }
         return report;
     }
@@ -619,7 +619,7 @@ public class GameLogic : MonoBehaviour {
         admob.Admob.Instance().loadRewardedVideo(REWARD_ID);
         Log("showRewardedVideo1");
         
-        showAdnroidAd();
+        showAndroidAd();
     }
 
     public void showRewardedVideo2()
@@ -627,10 +627,10 @@ public class GameLogic : MonoBehaviour {
         mRewardType = 2;
         admob.Admob.Instance().loadRewardedVideo(REWARD_ID);
         Log("showRewardedVideo2");
-        showAdnroidAd();
+        showAndroidAd();
     }
 
-    void showAdnroidAd()
+    void showAndroidAd()
     {
         using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.ralnovik.dev.UnityPlayerActivity"))
         {

@@ -39,17 +39,17 @@ public static class Helpers
 	/// Rebuilds both key lists on each call, so looping over cells this way costs a full key scan
 	/// per cell.
 	/// </summary>
-	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, int row, int colum)
+	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, int row, int column)
 	{
 		List<string> keyRows = GetRowKeys (mDic);
-		List<string> keyColums = GetColumnKeys (mDic);
-		return mDic [keyRows [row]] [keyColums [colum]];
+		List<string> keyColumns = GetColumnKeys (mDic);
+		return mDic [keyRows [row]] [keyColumns [column]];
 	}
 
-	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, string rowKey, int colum)
+	public static string GetValue (this Dictionary<string, Dictionary<string, string>> mDic, string rowKey, int column)
 	{
-		List<string> keyColums = GetColumnKeys (mDic);
-		return mDic [rowKey] [keyColums [colum]];
+		List<string> keyColumns = GetColumnKeys (mDic);
+		return mDic [rowKey] [keyColumns [column]];
 	}
 
 	public static string GetRow (this Dictionary<string, Dictionary<string, string>> mDic, int row)
@@ -60,8 +60,8 @@ public static class Helpers
 
 	public static string GetColumn (this Dictionary<string, Dictionary<string, string>> mDic, int col)
 	{
-		List<string> keyColums = GetColumnKeys (mDic);
-		return keyColums [col];
+		List<string> keyColumns = GetColumnKeys (mDic);
+		return keyColumns [col];
 	}
 
 	/// <summary>

@@ -32,9 +32,9 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	private GameObject[] mGoLevels = new GameObject[6];
 	
-	private TweenAlpha[] mTweenAphaShow = new TweenAlpha[6];
+	private TweenAlpha[] mTweenAlphaShow = new TweenAlpha[6];
 	
-	private TweenAlpha[] mTweenAphaHide = new TweenAlpha[6];
+	private TweenAlpha[] mTweenAlphaHide = new TweenAlpha[6];
 	
 	void Awake ()
 	{
@@ -44,14 +44,14 @@ public class LevelManager : MonoBehaviour
 			ta.from = 0;
 			ta.to = 1;
 			ta.duration = 2;
-            mTweenAphaShow[i] = ta;
+            mTweenAlphaShow[i] = ta;
 			ta.enabled = false;
 			
 			TweenAlpha taHide = mGoLevels [i].AddComponent<TweenAlpha> ();
 			taHide.from = 1;
 			taHide.to = 0;
 			taHide.duration = 0.2f;
-            mTweenAphaHide[i] = taHide;
+            mTweenAlphaHide[i] = taHide;
 			taHide.enabled = false;
 			
 			// When the fade-out ends, the whole level (bg's parent) is deactivated, so only the
@@ -79,7 +79,7 @@ public class LevelManager : MonoBehaviour
 			mGoLevels [newLevel].transform.parent.gameObject.SetActive (true);
 		}
 		
-		TweenAlpha show = mTweenAphaShow [newLevel];
+		TweenAlpha show = mTweenAlphaShow [newLevel];
 		show.ResetToBeginning ();
 		show.PlayForward ();
 		
@@ -87,7 +87,7 @@ public class LevelManager : MonoBehaviour
 		if (!mGoLevels [oldLevel].activeSelf) {
 			mGoLevels [oldLevel].SetActive (true);
 		}
-		TweenAlpha hide = mTweenAphaHide [oldLevel];
+		TweenAlpha hide = mTweenAlphaHide [oldLevel];
 		hide.ResetToBeginning ();
 		hide.PlayForward ();
 		

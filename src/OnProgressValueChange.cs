@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class OnProgressValueChange : MonoBehaviour
 {
-    private UISlider silder;
+    private UISlider slider;
 
     void Awake()
     {
-        silder = GetComponent<UISlider>();
+        slider = GetComponent<UISlider>();
     }
 
     /// <summary>
@@ -14,6 +14,6 @@ public class OnProgressValueChange : MonoBehaviour
     /// </summary>
     void OnValueChange(float value)
     {
-        silder.value = value;
+        slider.value = value;
     }
 }

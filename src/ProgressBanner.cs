@@ -29,8 +29,8 @@ public class ProgressBanner : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        int resaerchTask = mProgressBarObj.Count;
-        for (int i = 0; i < resaerchTask; i++)
+        int barCount = mProgressBarObj.Count;
+        for (int i = 0; i < barCount; i++)
         {
             if (!mProgressBarObj[i].activeSelf)
             {
@@ -84,7 +84,7 @@ public class ProgressBanner : MonoBehaviour
         {
             // Its own UIPanel at depth 9000 draws the bars above the rest of the UI. The layer
             // copied from UI Root keeps them on the UI camera.
-            progressContainer = new GameObject("ProgreesBarnnerContainer");
+            progressContainer = new GameObject("ProgressBannerContainer");
             progressContainer.transform.parent = GameObject.Find("UI Root").transform;
             progressContainer.transform.localPosition = Vector3.zero;
             progressContainer.transform.localScale = Vector3.one;
@@ -127,8 +127,8 @@ public class ProgressBanner : MonoBehaviour
 
     public bool HasTask()
     {
-        int resaerchTask = mProgressBarObj.Count;
-        for (int i = 0; i < resaerchTask; i++)
+        int barCount = mProgressBarObj.Count;
+        for (int i = 0; i < barCount; i++)
         {
             if (mProgressBarObj[i].activeSelf)
             {

@@ -27,8 +27,8 @@ public class ProgressTask : MonoBehaviour
         {
             return;
         }
-        int resaerchTask = mProgressBarObj.Count;
-        for (int i = 0; i < resaerchTask; i++)
+        int barCount = mProgressBarObj.Count;
+        for (int i = 0; i < barCount; i++)
         {
             if (!mProgressBarObj[i].activeSelf)
             {
@@ -70,7 +70,7 @@ public class ProgressTask : MonoBehaviour
         }
     }
 
-    public GameObject ShowProgressBar(Vector3 pos, float allTime, string text, int resarchPoint, System.Action finishCallBack)
+    public GameObject ShowProgressBar(Vector3 pos, float allTime, string text, int researchPoint, System.Action finishCallBack)
     {
         PlayerController.Instance.StartAnimation("note");
         GameObject gResearch = null;
@@ -89,7 +89,7 @@ public class ProgressTask : MonoBehaviour
         if (progressContainer == null)
         {
             // This container gets no UIPanel. A bar is parented to it only when first created.
-            progressContainer = new GameObject("ProgreesContainer");
+            progressContainer = new GameObject("ProgressContainer");
             progressContainer.transform.parent = GameObject.Find("UI Root").transform;
             progressContainer.transform.localPosition = Vector3.zero;
             progressContainer.transform.localScale = Vector3.one;
@@ -112,7 +112,7 @@ public class ProgressTask : MonoBehaviour
         bdResearch = gResearch.GetComponent<ButtonData>();
         bdResearch.action = finishCallBack;
         bdResearch.fNum = allTime;
-        bdResearch.dNum = resarchPoint;
+        bdResearch.dNum = researchPoint;
         bdResearch.fNum1 = 0;
 
         SoundManager.Instance.PlaySound("trainingProgress");
@@ -127,8 +127,8 @@ public class ProgressTask : MonoBehaviour
 
     public bool HasTask()
     {
-        int resaerchTask = mProgressBarObj.Count;
-        for (int i = 0; i < resaerchTask; i++)
+        int barCount = mProgressBarObj.Count;
+        for (int i = 0; i < barCount; i++)
         {
             if (mProgressBarObj[i].activeSelf)
             {

@@ -10,7 +10,7 @@ public class ScoreLabelTypeEffect : MonoBehaviour
     private UILabel mUIScore;
     private UILabel mUIWord;
     private float mAnimationTime = 1f;
-    private TypewriterEffect mTypeEffet;
+    private TypewriterEffect mTypeEffect;
     private GameObject mNameObj;
     private GameObject mWordObj;
     private float time;
@@ -26,7 +26,7 @@ public class ScoreLabelTypeEffect : MonoBehaviour
         mUIScore = GetComponent<UILabel>();
         mUIWord = GameUtility.FindDeepChild<UILabel>(gameObject, "word");
         mNameObj = GameUtility.FindDeepChild(gameObject, "name").gameObject;
-        mTypeEffet = GameUtility.FindDeepChild<TypewriterEffect>(gameObject, "word");
+        mTypeEffect = GameUtility.FindDeepChild<TypewriterEffect>(gameObject, "word");
         mWordObj = GameUtility.FindDeepChild(gameObject, "word").gameObject;
     }
 

@@ -34,16 +34,16 @@ public class TableManager
 		if (!isLoad) {
 			// The Chinese tables have no suffix; other languages use the "_en" variants. String,
 			// staff and rank tables are shared.
-			string langage = "_en";
+			string language = "_en";
 			if (GameLogic.isChineseLanguage ()) {
-				langage = string.Empty;
+				language = string.Empty;
 			}
 			// Set before reading, so a failed read is never retried.
 			isLoad = true;
-			ReadTableConfig (mGameConfig, "text/gameconfig" + langage);
+			ReadTableConfig (mGameConfig, "text/gameconfig" + language);
 			ReadTableConfig (mStringConfig, "text/string");
-			ReadTableConfig (mPlatformConfig, "text/platform" + langage);
-			ReadTableConfig (mDevSettingConfig, "text/devsetting" + langage);
+			ReadTableConfig (mPlatformConfig, "text/platform" + language);
+			ReadTableConfig (mDevSettingConfig, "text/devsetting" + language);
 			ReadTableConfig (mStaffConfig, "text/staff");
 			ReadTableConfig (mRankConfig, "text/rank");
 		}
@@ -59,13 +59,13 @@ public class TableManager
 		TextAsset text = Resources.Load (name, typeof(TextAsset)) as TextAsset;
 		string[] lines = text.text.Split ('\n');//按行分割
 		
-		string[] colums = lines [0].Split ("|" [0]);//得到首行
+		string[] columns = lines [0].Split ("|" [0]);//得到首行
 		
 		for (int index = 1; index < lines.Length; index++) {
 			Dictionary<string, string> column = new Dictionary<string, string> ();
 			string[] rows = lines [index].Split ("|" [0]);
 			for (int i = 1; i < rows.Length; i++) {
-				column.Add (colums [i].Trim (), rows [i].Trim ());
+				column.Add (columns [i].Trim (), rows [i].Trim ());
 			}
 			mDic.Add (rows [0].Trim (), column);
 		}

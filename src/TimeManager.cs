@@ -129,16 +129,16 @@ public class TimeManager : MonoBehaviour
                     PlayerData.Instance.timeMonth++;
                 }
                 // 增加到新的一个月，交工资阿
-                long toalCost = 0;
+                long totalCost = 0;
                 foreach (Staff staff in PlayerData.Instance.mStaffs)
                 {
-                    toalCost += staff.salary;
+                    totalCost += staff.salary;
                 }
 
                 // The total is subtracted as negative gold with a localized reason.
-                if (toalCost > 0)
+                if (totalCost > 0)
                 {
-                    GameLogic.Instance.AddGold(-toalCost, TableManager.GetString("monthcost"));
+                    GameLogic.Instance.AddGold(-totalCost, TableManager.GetString("monthcost"));
                 }
             }
             else

@@ -21,7 +21,7 @@ public class UIMainMenu : MonoBehaviour
 
     //状态栏
     private GameObject mBugObj;
-    private GameObject mDesginObj;
+    private GameObject mDesignObj;
     private GameObject mSkillObj;
     private GameObject mResearchObj;
     private TweenScale[] tweenScales;
@@ -51,7 +51,7 @@ public class UIMainMenu : MonoBehaviour
     UILabel uiSliderText;
 
     GameObject uiDebugPublishBtn;
-    GameObject uiPublshBtn;
+    GameObject uiPublishBtn;
 
     GameObject[] uiDayTick = new GameObject[4];
     UITable mInfoTable;
@@ -89,7 +89,7 @@ public class UIMainMenu : MonoBehaviour
     GameObject[] mToast = new GameObject[3];
     float mLastMsgTime = 0;
     List<ToastMsg> mToastMsgs = new List<ToastMsg>();
-    TweenAlpha[] mToastTweenAphas = new TweenAlpha[6];
+    TweenAlpha[] mToastTweenAlphas = new TweenAlpha[6];
 
     /// <summary>
     /// 菜单按钮 
@@ -130,7 +130,7 @@ public class UIMainMenu : MonoBehaviour
         mMenuUI = GameCommon.FindUI("MainMenu");
         mStateBar = GameCommon.FindObject(mMenuUI, "statebar");
         mBugObj = GameCommon.FindObject(mStateBar, "bug");
-        mDesginObj = GameCommon.FindObject(mStateBar, "design");
+        mDesignObj = GameCommon.FindObject(mStateBar, "design");
         mSkillObj = GameCommon.FindObject(mStateBar, "skill");
         mResearchObj = GameCommon.FindObject(mStateBar, "research");
 
@@ -141,7 +141,7 @@ public class UIMainMenu : MonoBehaviour
         this.tweenScales = new TweenScale[4];
 
         this.tweenScales[0] = GameCommon.FindComponent<TweenScale>(this.mBugObj, "cnt");
-        this.tweenScales[1] = GameCommon.FindComponent<TweenScale>(this.mDesginObj, "cnt");
+        this.tweenScales[1] = GameCommon.FindComponent<TweenScale>(this.mDesignObj, "cnt");
         this.tweenScales[2] = GameCommon.FindComponent<TweenScale>(this.mSkillObj, "cnt");
         this.tweenScales[3] = GameCommon.FindComponent<TweenScale>(this.mResearchObj, "cnt");
 
@@ -179,8 +179,8 @@ public class UIMainMenu : MonoBehaviour
         this.uiSliderText = TinyFrameWork.GameUtility.FindDeepChild<UILabel>(this.gameObject, "wordbar/progress/Label");
         this.uiDebugPublishBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "wordbar/progress/publishbtn").gameObject;
         UIEventListener.Get(this.uiDebugPublishBtn).onClick = OnClickBtn;
-        this.uiPublshBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "wordbar/progress/publishbtnok").gameObject;
-        UIEventListener.Get(this.uiPublshBtn).onClick = OnClickBtn;
+        this.uiPublishBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "wordbar/progress/publishbtnok").gameObject;
+        UIEventListener.Get(this.uiPublishBtn).onClick = OnClickBtn;
 
         for (int i = 0; i < this.mToast.Length; ++i)
         {
@@ -587,8 +587,8 @@ public class UIMainMenu : MonoBehaviour
         }
         else if (type == BubbltType.Design)
         {
-            color = this.mDesginObj.GetComponent<UISprite>().color;
-            end = this.mDesginObj.transform.localPosition + this.mStateBar.transform.localPosition;
+            color = this.mDesignObj.GetComponent<UISprite>().color;
+            end = this.mDesignObj.transform.localPosition + this.mStateBar.transform.localPosition;
         }
         else if (type == BubbltType.Skill)
         {
@@ -833,7 +833,7 @@ public class UIMainMenu : MonoBehaviour
             {
                 this.mToast[i].SetActive(true);
                 // The two TweenAlpha components are added only the first time a slot becomes
-                // active and are then kept in mToastTweenAphas at [i*2] for showing and [i*2+1]
+                // active and are then kept in mToastTweenAlphas at [i*2] for showing and [i*2+1]
                 // for hiding. Slots are assumed to stay active after that.
                 TweenAlpha tweenShow = this.mToast[i].AddComponent<TweenAlpha>();
                 tweenShow.from = 0;
@@ -850,8 +850,8 @@ public class UIMainMenu : MonoBehaviour
                 tweenHide.PlayForward();
                 tweenHide.enabled = false;
 
-                this.mToastTweenAphas[i * 2] = tweenShow;
-                this.mToastTweenAphas[i * 2 + 1] = tweenHide;
+                this.mToastTweenAlphas[i * 2] = tweenShow;
+                this.mToastTweenAlphas[i * 2 + 1] = tweenHide;
 
             }
 
@@ -863,12 +863,12 @@ public class UIMainMenu : MonoBehaviour
                 TinyFrameWork.GameUtility.FindDeepChild<UILabel>(this.mToast[i], "name").text = this.mToastMsgs[i].text;
             }
 
-            TweenAlpha tweenHideRef = this.mToastTweenAphas[i * 2 + 1];
+            TweenAlpha tweenHideRef = this.mToastTweenAlphas[i * 2 + 1];
             // If the hide fade has already dimmed the slot below 0.8, it fades back in from the
             // current alpha instead of popping to full.
             if (tweenHideRef.value < 0.8f)
             {
-                TweenAlpha tweenShowRef = this.mToastTweenAphas[i * 2];
+                TweenAlpha tweenShowRef = this.mToastTweenAlphas[i * 2];
                 tweenShowRef.from = tweenHideRef.value;
                 tweenShowRef.ResetToBeginning();
                 tweenShowRef.PlayForward();
@@ -914,7 +914,7 @@ public class UIMainMenu : MonoBehaviour
             {
                 this.uiSliderText.text = TableManager.GetString("loading");
                 this.uiDebugPublishBtn.SetActive(false);
-                this.uiPublshBtn.SetActive(false);
+                this.uiPublishBtn.SetActive(false);
             }
             else if (step < 1)
             {
@@ -927,7 +927,7 @@ public class UIMainMenu : MonoBehaviour
                 string setting = TableManager.GetString("setting" + (index / 3 + 1) + (index % 3));
                 this.uiSliderText.text = setting;
                 this.uiDebugPublishBtn.SetActive(false);
-                this.uiPublshBtn.SetActive(false);
+                this.uiPublishBtn.SetActive(false);
             }
             else if (PlayerData.Instance.uiBubble[0] == 0)
             {
@@ -935,9 +935,9 @@ public class UIMainMenu : MonoBehaviour
                 this.uiDebugPublishBtn.SetActive(false);
                 // The ready sound plays only when the button first appears, because this method
                 // runs every FixedUpdate while the bar is partly filled.
-                if (!this.uiPublshBtn.activeSelf)
+                if (!this.uiPublishBtn.activeSelf)
                 {
-                    this.uiPublshBtn.SetActive(true);
+                    this.uiPublishBtn.SetActive(true);
                     SoundManager.Instance.PlaySound("game-ready");
                 }
             }
@@ -945,7 +945,7 @@ public class UIMainMenu : MonoBehaviour
             {
                 this.uiSliderText.text = TableManager.GetString("debug");
                 this.uiDebugPublishBtn.SetActive(true);
-                this.uiPublshBtn.SetActive(false);
+                this.uiPublishBtn.SetActive(false);
             }
 
 
@@ -1049,11 +1049,11 @@ public class UIMainMenu : MonoBehaviour
                     this.mSlSellProgress[i].value = p;
                 }
 
-                float vlaue = (float)info.selldata[index].sellGold / mx;
+                float value = (float)info.selldata[index].sellGold / mx;
 
                 Hashtable table = new Hashtable();
                 table.Add("from", 0);
-                table.Add("to", vlaue);
+                table.Add("to", value);
                 // The current bar fills over two time units after a 0.2 s delay; OnValueChange is
                 // sent to the slider's own object.
                 table.Add("time", TimeManager.Rate * 2);

@@ -87,12 +87,12 @@ namespace TinyFrameWork {
 
                 var pos = PlayerController.Instance.GetMainPlayerPosition();
                 // Shifted 200 units up on screen so the bar sits above the player.
-                var screenPost = GameCommon.WorldToScreenPoint(pos) + new Vector3(0, 200, 0);
+                var screenPos = GameCommon.WorldToScreenPoint(pos) + new Vector3(0, 200, 0);
 
                 var title = TableManager.GetString("contractwork");
                 // The outcome was already rolled in CreateContractInfo; the bar only delays
                 // revealing it. Duration is four times the shown week count.
-                ProgressTask.Instance.ShowProgressBar(screenPost, pInfo.time*4, title, pInfo.researchpoint, () => {
+                ProgressTask.Instance.ShowProgressBar(screenPos, pInfo.time*4, title, pInfo.researchpoint, () => {
                     if (pInfo.success) {
                         string str = string.Format(TableManager.GetString("contractsuccesscontent"), GameCommon.GetGoldString(pInfo.profit));
                         UIManager.GetInstance().ShowMessageBox(TableManager.GetString("contractsuccess"), str, TableManager.GetString("ok"), (GameObject g) => {

@@ -104,14 +104,14 @@ namespace TinyFrameWork {
             if (showData != null && showData.data != null) {
                 Hashtable table = showData.data;
                 if (table.ContainsKey("setting")) {
-                    int stettingIndex = int.Parse(table["setting"].ToString());
-                    uiTitle.text = TableManager.GetString("dev_stage") + stettingIndex;
-                    mSetting = stettingIndex;
+                    int settingIndex = int.Parse(table["setting"].ToString());
+                    uiTitle.text = TableManager.GetString("dev_stage") + settingIndex;
+                    mSetting = settingIndex;
                     for (int i = 0; i < 3; i++) {
                         // Same three-per-stage layout as the config, e.g. stage 2 reads exp[3..5].
-                        var exp = PlayerData.Instance.exp[3*(stettingIndex-1)+i];
+                        var exp = PlayerData.Instance.exp[3*(settingIndex-1)+i];
                         int devLevel = GameLogic.FormatLevel(exp)[0];
-                        sliderNames[i].text = TableManager.GetString("setting" + stettingIndex + i)
+                        sliderNames[i].text = TableManager.GetString("setting" + settingIndex + i)
                             + " Lv." + devLevel;
                     }
                     uiGameName.text = PlayerData.Instance.mGameInfo.mGameName;

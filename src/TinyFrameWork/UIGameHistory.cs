@@ -214,8 +214,8 @@ namespace TinyFrameWork
                     continue;
                 if(i>pos)
                     continue;
-                Transform chidnode = GameUtility.FindDeepChild(mTableGrid, i + "");
-                if(chidnode == null) {
+                Transform childNode = GameUtility.FindDeepChild(mTableGrid, i + "");
+                if(childNode == null) {
                     GameInfo gameInfo = mGameHistorys[i];
                     GameObject griditem = GameCommon.Instantiate(mTableGrid, mItemObj);
 			        griditem.SetActive(true);

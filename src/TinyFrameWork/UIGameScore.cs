@@ -4,7 +4,7 @@ namespace TinyFrameWork
 {
     public class UIGameScore : UIBaseWindow
     {
-        private ScoreLabelTypeEffect[] mSorceEffect = new ScoreLabelTypeEffect[4];
+        private ScoreLabelTypeEffect[] mScoreEffect = new ScoreLabelTypeEffect[4];
         private bool dirty = false;
         private GameObject okBtn;
 
@@ -22,8 +22,8 @@ namespace TinyFrameWork
             };
 
 	        // Expects children content/score0 to score3, one per review.
-	        for(int i = 0; i < mSorceEffect.Length; ++i) {
-                mSorceEffect[i] = GameUtility.FindDeepChild<ScoreLabelTypeEffect>(gameObject, "content/score"+i);
+	        for(int i = 0; i < mScoreEffect.Length; ++i) {
+                mScoreEffect[i] = GameUtility.FindDeepChild<ScoreLabelTypeEffect>(gameObject, "content/score"+i);
 	        }
         }
 
@@ -35,12 +35,12 @@ namespace TinyFrameWork
                 GameLogic.ShowMsg("sell info == null");
                 return;
             }
-            for(int i=0;i<mSorceEffect.Length;++i)
+            for(int i=0;i<mScoreEffect.Length;++i)
             {
 		        int type = gameInfo.rateArrays[i];
                 // Each score appears 2 s after the previous one, with a comment picked at random
                 // from Commit5 + 1 variants for that score.
-                mSorceEffect[i].SetTextInfo(type + "", TableManager.GetString("commit"+type + Random.Range(0, (int)BubbleLevel.Commit5+1)), 2.0f*i);
+                mScoreEffect[i].SetTextInfo(type + "", TableManager.GetString("commit"+type + Random.Range(0, (int)BubbleLevel.Commit5+1)), 2.0f*i);
             }
             okBtn.SetActive(false);
             // OK is hidden for 8 s, past the last score's 6 s start delay.

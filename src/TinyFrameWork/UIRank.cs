@@ -66,8 +66,8 @@ namespace TinyFrameWork
                 mlbTime.text = GetNowTime();
                 PlayerData.Instance.mLastRankTime = mlbTime.text;
                 // Elapsed days; the Min caps the simulated days at 3.
-                int DeltaDay = Mathf.Abs(today - GlobalData.Instance.mLastRefreshRankDay);
-                GameLogic.Instance.SimulateRankLogic(Mathf.Min(DeltaDay,3));
+                int deltaDay = Mathf.Abs(today - GlobalData.Instance.mLastRefreshRankDay);
+                GameLogic.Instance.SimulateRankLogic(Mathf.Min(deltaDay,3));
                 GlobalData.Instance.mLastRefreshRankHour = DateTime.Now.Hour;
                 GlobalData.Instance.mLastRefreshRankDay = today;
             }

@@ -188,7 +188,7 @@ namespace TinyFrameWork
             // With fit 2 this is 96 time units; the subtraction below uses it as the lifespan of
             // one platform.
             int allMonth = fit * 12 * 4;   // 个平台使用时长, 4:表示估计时间 把一个月分成4周.
-            if (i < mCurIndex)     // Old Pratform index < curIndex
+            if (i < mCurIndex)     // Old Platform index < curIndex
             {
                 int pastMonth = ((y - fit * (i + 1)) * 12 * 4 + m * 4 + w);      // 已经使用的时间
                 // Integer division: (550-120)/96 is 4, so an old platform loses 0.4% per unit.
@@ -197,12 +197,12 @@ namespace TinyFrameWork
                 pA = tVal;
                 lbMarketResult.text = tVal / 10.0f + "%";
             }
-            else if (i == mCurIndex)     // New Pratform
+            else if (i == mCurIndex)     // New Platform
             {
-                int pastMonth1 = ((y - fit * i) * 12 * 4 + m * 4 + w);
+                int pastMonth = ((y - fit * i) * 12 * 4 + m * 4 + w);
                 // (550-330)/96 is 2, so the current platform gains 0.2% per unit from 33%.
                 int t = (oldPVal - maxPVal) / allMonth;
-                int tVal = maxPVal + t * pastMonth1;
+                int tVal = maxPVal + t * pastMonth;
                 lbMarketResult.text = tVal / 10.0f + "%";
                 pB = tVal;
             }

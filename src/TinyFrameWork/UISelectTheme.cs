@@ -11,7 +11,7 @@ namespace TinyFrameWork
         private List<string> themes = null;
 
         private List<GameObject> mItems = new List<GameObject>();
-        private bool inRearchMode = false;
+        private bool inResearchMode = false;
 
         // ctrl.
         private UITable mTable = null;
@@ -26,7 +26,7 @@ namespace TinyFrameWork
 
             int index = int.Parse(go.name);
 
-            if (!inRearchMode)
+            if (!inResearchMode)
             {
                 string theme = themes[index];
                 ShowWindowData showData = new ShowWindowData();
@@ -106,14 +106,14 @@ namespace TinyFrameWork
             base.ShowWindow();
 
             // 科技研发模式
-            inRearchMode = false;
+            inResearchMode = false;
             if (showData != null && showData.data != null)
             {
                 Hashtable data = showData.data;
                 if (data.ContainsKey("mode"))
                 {
                     int mode = int.Parse(data["mode"].ToString());
-                    if (mode == 1) inRearchMode = true;
+                    if (mode == 1) inResearchMode = true;
                 }
             }
 
@@ -134,7 +134,7 @@ namespace TinyFrameWork
                     GameCommon.SetUIText(go, themes[index]);
                     // In research mode, unlocked themes are greyed out because they cannot be
                     // researched again.
-                    if (inRearchMode)
+                    if (inResearchMode)
                     {
                         btnColor.enabled = false;
                         btnScale.enabled = false;
@@ -149,7 +149,7 @@ namespace TinyFrameWork
                 }
                 else
                 {
-                    if (inRearchMode)
+                    if (inResearchMode)
                     {
                         // Only the first five locked themes in table order can be researched; the
                         // rest show blank and stay disabled.
@@ -180,7 +180,7 @@ namespace TinyFrameWork
             }
 
             // Going back returns to whichever window opened this one.
-            if (inRearchMode) preWindowID = WindowID.WindowID_Research;
+            if (inResearchMode) preWindowID = WindowID.WindowID_Research;
             else preWindowID = WindowID.WindowID_CreateGame;
             mScrollView.ResetPosition();
         }
