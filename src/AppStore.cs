@@ -25,9 +25,9 @@ public class AppStore : MonoBehaviour {
 	private void GoOnFail(string msg)
 	{
 		GameLogic.Instance.HideLoading ();
-		int temp = 1;
-		if (int.TryParse (msg, out temp)) {
-			GameLogic.ShowToast (TableManager.GetString ("buy_fail" + temp));
+		int code = 1;
+		if (int.TryParse (msg, out code)) {
+			GameLogic.ShowToast (TableManager.GetString ("buy_fail" + code));
 		} else {
 			GameLogic.ShowToast (TableManager.GetString ("buy_fail"));
 		}

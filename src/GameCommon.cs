@@ -260,8 +260,8 @@ public class GameCommon : MonoBehaviour
         {
             // The integer casts mean the value only moves up a unit once it reaches a whole 1000
             // of the current unit. Example: 999,999 stays at 999.999 and shows as "999.99K".
-            int tmp = ((int)turnGold) / ((int)fK);
-            if (tmp <= 0)
+            int units = ((int)turnGold) / ((int)fK);
+            if (units <= 0)
             {
                 break;
             }

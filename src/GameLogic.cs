@@ -223,9 +223,9 @@ public class GameLogic : MonoBehaviour {
             Instance.TrainStaff(i);
         }
         //按照游戏当前的主题+游戏类型 组合  发型频率
-        int randomscore = Helpers.GetRowIndex(TableManager.Instance.mGameConfig, gameinfo.mGameTheme);
+        int themeIndex = Helpers.GetRowIndex(TableManager.Instance.mGameConfig, gameinfo.mGameTheme);
         //保存之前50款游戏记录的 题材与游戏类型，有这50款游戏的限制，才能设计出更好的游戏 
-        PlayerData.Instance.mLastDevthemeRecord.Add(randomscore);
+        PlayerData.Instance.mLastDevthemeRecord.Add(themeIndex);
         // Only the 50 most recent theme rows are kept. GenSellDataByRate counts repeats in this
         // list, so the game just added only affects the next release.
         if (PlayerData.Instance.mLastDevthemeRecord.Count > 50)
@@ -258,7 +258,7 @@ public class GameLogic : MonoBehaviour {
         }
 
         //顾客数目随经验等级的影响
-        float enginbuildparam = 1;
+        float expparam = 1;
         // Each entry in exp adds 1% per level. FormatLevel always returns at least 1, so every
         // entry adds at least 0.01.
         for (int i = 0; i < PlayerData.Instance.exp.Count; i++)
@@ -266,11 +266,11 @@ public class GameLogic : MonoBehaviour {
             int level = FormatLevel(PlayerData.Instance.exp[i])[0];
             if (level > 0)
             {
-                enginbuildparam += 0.01f * level;
+                expparam += 0.01f * level;
             }
 
         }
-        Log("引擎参数 = " + enginbuildparam);
+        Log("引擎参数 = " + expparam);
         //引擎研究的影响
         float engineparam = 1;
         // Each researched engine upgrade adds 0.1 * level^1.3 to engineparam.
@@ -293,12 +293,12 @@ public class GameLogic : MonoBehaviour {
 
         Log("员工参数 = " + staffParam);
         //按照游戏当前的主题+游戏类型 组合  发型频率
-        int randomscore = Helpers.GetRowIndex(TableManager.Instance.mGameConfig, gameinfo.mGameTheme);
+        int themeIndex = Helpers.GetRowIndex(TableManager.Instance.mGameConfig, gameinfo.mGameTheme);
         //计算之前50款游戏记录的 题材与游戏类型对当前销量的重复抑制
         int dualcnt = 0;
         for (int i = 0; i < PlayerData.Instance.mLastDevthemeRecord.Count; i++)
         {
-            if (PlayerData.Instance.mLastDevthemeRecord[i] == randomscore)
+            if (PlayerData.Instance.mLastDevthemeRecord[i] == themeIndex)
             {
                 dualcnt++;
             }
@@ -309,7 +309,7 @@ public class GameLogic : MonoBehaviour {
         Log("重复参数 = " + dualparam);
         //当前用户等级系数
         float userlevelparam = (0.3f + 0.4f * PlayerData.Instance.level);
-        sellcnt[0] = (long)(sellcnt[0] * enginbuildparam * staffParam * engineparam * dualparam);
+        sellcnt[0] = (long)(sellcnt[0] * expparam * staffParam * engineparam * dualparam);
         int fansrate = 25;
         // Fan sales are sqrt(fans). Once that reaches 625 (25²), it is squashed again to
         // sqrt(x)*25. For example, 1,000,000 fans gives 1000, which becomes about 791.
@@ -467,45 +467,45 @@ public class GameLogic : MonoBehaviour {
     {
         // The config cell is a fit factor. 1 gives A, and lower thresholds give B, C and D.
         // float.Parse throws if the cell is not numeric.
-        float temp = float.Parse(TableManager.Instance.mGameConfig[gameInfo.mGameTheme][gameInfo.mGameType]);
-        string pinjia = null;
-        if (temp == 1)
+        float fit = float.Parse(TableManager.Instance.mGameConfig[gameInfo.mGameTheme][gameInfo.mGameType]);
+        string grade = null;
+        if (fit == 1)
         {
-            pinjia = "A";
+            grade = "A";
         }
-        else if (temp >= 0.75f)
+        else if (fit >= 0.75f)
         {
-            pinjia = "B";
+            grade = "B";
         }
-        else if (temp >= 0.6f)
+        else if (fit >= 0.6f)
         {
-            pinjia = "C";
+            grade = "C";
         }
         else
         {
-            pinjia = "D";
+            grade = "D";
         }
-        string report = gameInfo.mGameTheme + "/" + gameInfo.mGameType + " " + TableManager.GetString("space") + TableManager.GetString("rating") + " " + pinjia + "\n";
+        string report = gameInfo.mGameTheme + "/" + gameInfo.mGameType + " " + TableManager.GetString("space") + TableManager.GetString("rating") + " " + grade + "\n";
 
-        temp = float.Parse(TableManager.Instance.mPlatformConfig[gameInfo.mGamePlatform][gameInfo.mGameType]);
-        string pp = null;
-        if (temp == 1)
+        fit = float.Parse(TableManager.Instance.mPlatformConfig[gameInfo.mGamePlatform][gameInfo.mGameType]);
+        string platformRating = null;
+        if (fit == 1)
         {
-            pp = TableManager.GetString("perfect");
+            platformRating = TableManager.GetString("perfect");
         }
-        else if (temp >= 0.9f)
+        else if (fit >= 0.9f)
         {
-            pp = TableManager.GetString("good");
+            platformRating = TableManager.GetString("good");
         }
-        else if (temp >= 0.8f)
+        else if (fit >= 0.8f)
         {
-            pp = TableManager.GetString("soso");
+            platformRating = TableManager.GetString("soso");
         }
         else
         {
-            pp = TableManager.GetString("bad");
+            platformRating = TableManager.GetString("bad");
         }
-        report += string.Format(TableManager.GetString("platfformperform"), gameInfo.mGamePlatform, gameInfo.mGameType, pp);
+        report += string.Format(TableManager.GetString("platfformperform"), gameInfo.mGamePlatform, gameInfo.mGameType, platformRating);
 
         List<int> rand = GameCommon.RandomList(2, 0, 9);
         for (int i = 0; i < rand.Count; i++)

@@ -58,11 +58,11 @@ public class PlayerController : MonoBehaviour
                     } else if (UnityEngine.Random.Range (0, 4) == 1) {
                         // Integer Range(0, 2) yields 0 or 1, so the delay is 1 or 2 seconds; with
                         // (0, 4) it is 1 to 4.
-                        float rate = UnityEngine.Random.Range (0, 2);
-                        mAni.state.AddAnimation (1, "sikao", false, 1 + rate);
+                        float delay = UnityEngine.Random.Range (0, 2);
+                        mAni.state.AddAnimation (1, "sikao", false, 1 + delay);
                     } else if (UnityEngine.Random.Range (0, 4) == 1) {
-                        float rate = UnityEngine.Random.Range (0, 2);
-                        mAni.state.AddAnimation (1, "xiezi", false, 1 + rate);
+                        float delay = UnityEngine.Random.Range (0, 2);
+                        mAni.state.AddAnimation (1, "xiezi", false, 1 + delay);
                     }
 
                 } else if (name == "note") {
@@ -72,13 +72,13 @@ public class PlayerController : MonoBehaviour
                         mAni.state.AddAnimation (1, "sikao", false, 1);
                         mAni.state.AddAnimation (1, "xiezi", false, 1.5f);
                     } else if (UnityEngine.Random.Range (0, 4) == 1) {
-                        float rate = UnityEngine.Random.Range (0, 4);
-                        mAni.state.AddAnimation (1, "sikao", false, 1 + rate);
-                        mAni.state.AddAnimation (1, "xiezi", false, 2 + rate);
+                        float delay = UnityEngine.Random.Range (0, 4);
+                        mAni.state.AddAnimation (1, "sikao", false, 1 + delay);
+                        mAni.state.AddAnimation (1, "xiezi", false, 2 + delay);
                     } else if (UnityEngine.Random.Range (0, 4) == 1) {
-                        float rate = UnityEngine.Random.Range (0, 4);
-                        mAni.state.AddAnimation (1, "xiezi", false, 1 + rate);
-                        mAni.state.AddAnimation (1, "sikao", false, 2 + rate);
+                        float delay = UnityEngine.Random.Range (0, 4);
+                        mAni.state.AddAnimation (1, "xiezi", false, 1 + delay);
+                        mAni.state.AddAnimation (1, "sikao", false, 2 + delay);
                     }
 
                 }
@@ -153,8 +153,8 @@ public class PlayerController : MonoBehaviour
             return Vector3.zero;
         }
         Staff staff = PlayerData.Instance.mStaffs [index];
-        int allindex = staff.index + 1;
-        Transform tf = GameUtility.FindDeepChild (mLevelObj, "level" + PlayerData.Instance.level + "/player" + allindex);
+        int seat = staff.index + 1;
+        Transform tf = GameUtility.FindDeepChild (mLevelObj, "level" + PlayerData.Instance.level + "/player" + seat);
         if (tf != null) {
             return tf.position;
         }
@@ -216,20 +216,20 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private List<Transform> GetAllCharacters ()
     {
-        List<Transform> randomStaffs = new List<Transform> ();
+        List<Transform> characters = new List<Transform> ();
 
         Transform tf = GameUtility.FindDeepChild (mLevelObj, "level" + PlayerData.Instance.level + "/player");
         if (tf != null) {
-            randomStaffs.Add (tf);
+            characters.Add (tf);
         }
 
         for (int i = 1; i <= 6; i++) {
             Transform tfs = GameUtility.FindDeepChild (mLevelObj, "level" + PlayerData.Instance.level + "/player" + i);
             if (tfs != null) {
-                randomStaffs.Add (tfs);
+                characters.Add (tfs);
             }
 
         }
-        return randomStaffs;
+        return characters;
     }
 }

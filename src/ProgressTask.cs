@@ -41,10 +41,10 @@ public class ProgressTask : MonoBehaviour
             {
                 // Bubble interval in fixed-time seconds. fNum 10, Rate 1 and dNum 4 give one
                 // bubble every 2 s.
-                float timeluan = bd.fNum * TimeManager.Rate / (bd.dNum + 1);
+                float bubbleInterval = bd.fNum * TimeManager.Rate / (bd.dNum + 1);
                 // fNum1 counts seconds since the last bubble and is cleared when one drops.
                 bd.fNum1 += Time.deltaTime;
-                if (bd.fNum1 > timeluan)
+                if (bd.fNum1 > bubbleInterval)
                 {
                     UIMainMenu.Instance.CreateBubble(3, 1);
                     bd.fNum1 = 0;

@@ -62,12 +62,12 @@ public class TableManager
 		string[] columns = lines [0].Split ("|" [0]);//得到首行
 		
 		for (int index = 1; index < lines.Length; index++) {
-			Dictionary<string, string> column = new Dictionary<string, string> ();
-			string[] rows = lines [index].Split ("|" [0]);
-			for (int i = 1; i < rows.Length; i++) {
-				column.Add (columns [i].Trim (), rows [i].Trim ());
+			Dictionary<string, string> row = new Dictionary<string, string> ();
+			string[] cells = lines [index].Split ("|" [0]);
+			for (int i = 1; i < cells.Length; i++) {
+				row.Add (columns [i].Trim (), cells [i].Trim ());
 			}
-			mDic.Add (rows [0].Trim (), column);
+			mDic.Add (cells [0].Trim (), row);
 		}
 	}
 	

@@ -625,21 +625,21 @@ public class UIMainMenu : MonoBehaviour
         //cache中没有则重新克隆一个
         if (obj == null)
         {
-            GameObject up = GameCommon.FindUI("Bubble");
-            if (up == null)
+            GameObject bubbleLayer = GameCommon.FindUI("Bubble");
+            if (bubbleLayer == null)
             {
                 // The "Bubble" parent is created under the UI root when it does not exist, so
                 // bubble local positions share the UI root's coordinate space with the status bar.
-                up = new GameObject("Bubble");
-                up.transform.parent = this.mUIRoot.transform;
-                up.transform.localPosition = Vector3.zero;
-                up.transform.localScale = Vector3.one;
-                up.transform.localRotation = Quaternion.identity;
+                bubbleLayer = new GameObject("Bubble");
+                bubbleLayer.transform.parent = this.mUIRoot.transform;
+                bubbleLayer.transform.localPosition = Vector3.zero;
+                bubbleLayer.transform.localScale = Vector3.one;
+                bubbleLayer.transform.localRotation = Quaternion.identity;
             }
 
-            obj = GameCommon.LoadAndInstantiatePrefabs(up, "circle");
+            obj = GameCommon.LoadAndInstantiatePrefabs(bubbleLayer, "circle");
             this.mBubbleCache.Add(obj);
-            obj.transform.parent = up.transform;
+            obj.transform.parent = bubbleLayer.transform;
         }
 
 
@@ -902,11 +902,11 @@ public class UIMainMenu : MonoBehaviour
             this.uiGameName.text = info.mGameName;
             this.uiGameType.text = info.mGameTheme + "/" + info.mGameType;
 
-            float partingTickTime = TimeManager.tickTime / TimeManager.Rate;
+            float partOfDay = TimeManager.tickTime / TimeManager.Rate;
 
             // Progress is days done plus the partial day over the total days. Example: nowDay 5,
             // half a day elapsed, allDay 20 gives (5 + 0.5) / 20 = 0.275.
-            float step = (info.nowDay + partingTickTime) / info.allDay;
+            float step = (info.nowDay + partOfDay) / info.allDay;
 
             this.uiSlider.value = Mathf.Min(step, 1);
 

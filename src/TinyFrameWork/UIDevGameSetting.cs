@@ -75,7 +75,7 @@ namespace TinyFrameWork {
         void OnClickOKBtn(GameObject go) {
             string type = PlayerData.Instance.mGameInfo.mGameType;
 
-            float[] mValues = new float[3];
+            float[] targets = new float[3];
             for (int i = 0; i < 3; i ++) {
                 // Column index for stage s and slider i is i+(s-1)*3; the config values are
                 // percentages, scaled to 0-1.
@@ -83,7 +83,7 @@ namespace TinyFrameWork {
 
                 float value = float.Parse(str)*0.01f;
 
-                mValues[i] = value;
+                targets[i] = value;
             }
 
             float[] effects = new float[3];
@@ -91,8 +91,8 @@ namespace TinyFrameWork {
                 // Divides by the largest possible distance from the target, so the effect runs
                 // from 1.5 at the exact value down to 0.5 at the far end. Example: target 0.3,
                 // slider 0.65 gives 1.5-0.35/0.7=1.0.
-                float hight = Mathf.Max(1-mValues[i], mValues[i]);
-                effects[i] = 1.5f - Mathf.Abs(sliders[i].value - mValues[i])/hight;
+                float maxDistance = Mathf.Max(1-targets[i], targets[i]);
+                effects[i] = 1.5f - Mathf.Abs(sliders[i].value - targets[i])/maxDistance;
             }
             GameDevPool.Instance.FinishDevSetting(mSetting, effects);
             UIManager.GetInstance().HideAndDestroyWindow(windowID);

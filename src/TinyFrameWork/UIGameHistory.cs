@@ -186,7 +186,7 @@ namespace TinyFrameWork
         /// </summary>
         private void RefreshIndicator(int index)
         {
-	        int pos = mGameHistorys.Count - 1;
+	        int lastIndex = mGameHistorys.Count - 1;
             GameCommon.SetUIText(mBtnCenter, mGameHistorys[index].mGameName);
 	        mBtnDataCenter.id = index;
 	        if(0 == index) {
@@ -198,7 +198,7 @@ namespace TinyFrameWork
 		        mBtnDataRight.id = index - 1;
 	        }
 
-	        if(index == pos) {
+	        if(index == lastIndex) {
                 GameCommon.SetUIText(mBtnLeft, "<");
 		        mBtnDataLeft.id = -1;
 	        }
@@ -212,7 +212,7 @@ namespace TinyFrameWork
 	        for(int i=index - 2; i <= index + 2; ++i) {
 		        if(i<0)
                     continue;
-                if(i>pos)
+                if(i>lastIndex)
                     continue;
                 Transform childNode = GameUtility.FindDeepChild(mTableGrid, i + "");
                 if(childNode == null) {

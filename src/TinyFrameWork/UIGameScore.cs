@@ -37,10 +37,10 @@ namespace TinyFrameWork
             }
             for(int i=0;i<mScoreEffect.Length;++i)
             {
-		        int type = gameInfo.rateArrays[i];
+		        int score = gameInfo.rateArrays[i];
                 // Each score appears 2 s after the previous one, with a comment picked at random
                 // from Commit5 + 1 variants for that score.
-                mScoreEffect[i].SetTextInfo(type + "", TableManager.GetString("commit"+type + Random.Range(0, (int)BubbleLevel.Commit5+1)), 2.0f*i);
+                mScoreEffect[i].SetTextInfo(score + "", TableManager.GetString("commit"+score + Random.Range(0, (int)BubbleLevel.Commit5+1)), 2.0f*i);
             }
             okBtn.SetActive(false);
             // OK is hidden for 8 s, past the last score's 6 s start delay.

@@ -79,15 +79,15 @@ namespace TinyFrameWork
                 tran.gameObject.SetActive(false);
             }
 
-            List<Company> mRank = GlobalData.Instance.mRankCompany;
+            List<Company> companies = GlobalData.Instance.mRankCompany;
             // Sorts the shared list in place, so GlobalData keeps the new order.
-            mRank.Sort(new CompanyComparer());
+            companies.Sort(new CompanyComparer());
             int rank = -1;
 
             int i;
-            for(i = 0;i < mRank.Count;i++)
+            for(i = 0;i < companies.Count;i++)
             {
-                Company com = mRank[i];
+                Company com = companies[i];
                 // Rows are named and found by their 1-based rank number, not by list position.
                 int uiIndex = i+1;
                 // The first company with less cash than the player leaves its rank slot to the

@@ -276,26 +276,25 @@ namespace TinyFrameWork
             {
                 mLastHireRefreshMonth = PlayerData.Instance.timeMonth / 2;
 
-                // Redraws until no drawn id belongs to a staff member already hired. canContinue
-                // means "draw again".
+                // Redraws until no drawn id belongs to a staff member already hired.
                 while (true)
                 {
                     randHireList = GameCommon.RandomList(3, 0, 41);
 
-                    bool canContinue = false;
+                    bool drawAgain = false;
                     for (int i = 0; i < randHireList.Count; i++)
                     {
                         for (int j = 0, max = PlayerData.Instance.mStaffs.Count; j < max; ++j)
                         {
                             if (randHireList[i] == PlayerData.Instance.mStaffs[j].id)
                             {
-                                canContinue = true;
+                                drawAgain = true;
                                 break;
                             }
                         }
                     }
 
-                    if (canContinue == false)
+                    if (drawAgain == false)
                         break;
                 }
             }
@@ -377,7 +376,7 @@ namespace TinyFrameWork
                 GameObject okBtn = GameUtility.FindDeepChild(theItemObj, "OKBtn").gameObject;
                 UISprite bar = GameUtility.FindDeepChild<UISprite>(theItemObj, "progress/Sprite");
 
-                GameObject uiBreak = GameUtility.FindDeepChild(theItemObj, "trainbtn").gameObject;
+                GameObject uiTrain = GameUtility.FindDeepChild(theItemObj, "trainbtn").gameObject;
                 GameObject uiFire = GameUtility.FindDeepChild(theItemObj, "firebtn").gameObject;
 
                 uiName.text = staff.name;
@@ -408,25 +407,25 @@ namespace TinyFrameWork
                     // onClick is assigned, not added, so refilling a card never stacks handlers.
                     UIEventListener.Get(okBtn).onClick = OnClickBtn;
 
-                    uiBreak.SetActive(false);
+                    uiTrain.SetActive(false);
                     uiFire.SetActive(false);
                 }
                 else
                 {
-                    uiBreak.SetActive(true);
+                    uiTrain.SetActive(true);
                     uiFire.SetActive(true);
 
                     okBtn.SetActive(false);
 
                     UIEventListener.Get(uiFire).onClick = OnClickBtn;
-                    UIEventListener.Get(uiBreak).onClick = OnClickBtn;
+                    UIEventListener.Get(uiTrain).onClick = OnClickBtn;
 
-                    ButtonData breakBtnData = uiBreak.GetComponent<ButtonData>();
-                    if (breakBtnData == null)
+                    ButtonData trainBtnData = uiTrain.GetComponent<ButtonData>();
+                    if (trainBtnData == null)
                     {
-                        breakBtnData = uiBreak.AddComponent<ButtonData>();
+                        trainBtnData = uiTrain.AddComponent<ButtonData>();
                     }
-                    breakBtnData.obj = staff;
+                    trainBtnData.obj = staff;
                 }
             }
 
