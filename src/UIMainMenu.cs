@@ -168,7 +168,7 @@ public class UIMainMenu : MonoBehaviour
         this.uiGold = GameCommon.FindObject(uiMainMenu, "gold").GetComponent<UILabel>();
         this.uiGold.color = Color.white;
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < this.uiDayTick.Length; ++i)
         {
             this.uiDayTick[i] = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "msginfo/Infobar/time/daytick/day" + i).gameObject;
         }
@@ -193,7 +193,7 @@ public class UIMainMenu : MonoBehaviour
         this.mLbSellGold = TinyFrameWork.GameUtility.FindDeepChild<UILabel>(this.gameObject, "msginfo/sellinfo/cnt");
         this.mLbSellGameName = TinyFrameWork.GameUtility.FindDeepChild<UILabel>(this.gameObject, "msginfo/sellinfo/gamename");
         this.mLbSellRank = TinyFrameWork.GameUtility.FindDeepChild<UILabel>(this.gameObject, "msginfo/sellinfo/rank");
-        for (int i = 0; i < 7; ++i)
+        for (int i = 0; i < this.mSlSellProgress.Length; ++i)
         {
             this.mSlSellProgress[i] = TinyFrameWork.GameUtility.FindDeepChild<UISlider>(this.gameObject, "msginfo/sellinfo/data/progress" + i);
         }
@@ -799,7 +799,7 @@ public class UIMainMenu : MonoBehaviour
 
         this.uiTime.text = string.Format(TableManager.GetString("time"), data.timeYear, data.timeMonth, data.timeWeak);
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < this.uiDayTick.Length; ++i)
         {
             // Shows one marker for each day already passed in the week, up to 4.
             NGUITools.SetActive(this.uiDayTick[i], i < data.timeDay);
@@ -827,7 +827,7 @@ public class UIMainMenu : MonoBehaviour
         this.mLastMsgTime = Time.realtimeSinceStartup;
         this.mToastMsgs.Insert(0, new ToastMsg { gold = gold, text = text });
 
-        for (int i = 0; i < this.mToastMsgs.Count && i < 3; ++i)
+        for (int i = 0; i < this.mToastMsgs.Count && i < this.mToast.Length; ++i)
         {
             if (!this.mToast[i].activeSelf)
             {
@@ -1139,7 +1139,7 @@ public class UIMainMenu : MonoBehaviour
 
         // mSellInfo must be non-null here, since its name is read without a check.
         this.mLbSellGameName.text = PlayerData.Instance.mSellInfo.mGameName;
-        for (int i = 0; i < 7; ++i)
+        for (int i = 0; i < this.mSlSellProgress.Length; ++i)
         {
             this.mSlSellProgress[i].value = 0;
         }

@@ -36,7 +36,7 @@ namespace TinyFrameWork {
 
             uiTitle = GameUtility.FindDeepChild<UILabel>(gameObject, "dialog/dialogName");
 
-            for (int i = 0; i < 3; i++) {
+            for (int i = 0; i < sliders.Length; i++) {
                 sliders[i] = GameUtility.FindDeepChild<UISlider>(gameObject, "content/progress" + i);
                 sliderNames[i] = GameUtility.FindDeepChild<UILabel>(gameObject, "content/progress" + i + "/processname");
 
@@ -55,7 +55,7 @@ namespace TinyFrameWork {
 
         void OnValueChange() {
             float sum = 0;
-            for (int i = 0; i < 3; i++) {
+            for (int i = 0; i < sliders.Length; i++) {
                 sum += sliders[i].value;
             }
 
@@ -76,7 +76,7 @@ namespace TinyFrameWork {
             string type = PlayerData.Instance.mGameInfo.mGameType;
 
             float[] targets = new float[3];
-            for (int i = 0; i < 3; i ++) {
+            for (int i = 0; i < targets.Length; i ++) {
                 // Column index for stage s and slider i is i+(s-1)*3; the config values are
                 // percentages, scaled to 0-1.
                 var str = Helpers.GetValue(TableManager.Instance.mDevSettingConfig, type, i+(mSetting-1)*3);
@@ -87,7 +87,7 @@ namespace TinyFrameWork {
             }
 
             float[] effects = new float[3];
-            for (int i = 0; i < 3; i++) {
+            for (int i = 0; i < effects.Length; i++) {
                 // Divides by the largest possible distance from the target, so the effect runs
                 // from 1.5 at the exact value down to 0.5 at the far end. Example: target 0.3,
                 // slider 0.65 gives 1.5-0.35/0.7=1.0.
@@ -107,7 +107,7 @@ namespace TinyFrameWork {
                     int settingIndex = int.Parse(table["setting"].ToString());
                     uiTitle.text = TableManager.GetString("dev_stage") + settingIndex;
                     mSetting = settingIndex;
-                    for (int i = 0; i < 3; i++) {
+                    for (int i = 0; i < sliderNames.Length; i++) {
                         // Same three-per-stage layout as the config, e.g. stage 2 reads exp[3..5].
                         var exp = PlayerData.Instance.exp[3*(settingIndex-1)+i];
                         int devLevel = GameLogic.FormatLevel(exp)[0];
