@@ -29,7 +29,7 @@ public class MakeGameTests
                 stages++;
                 Assert.True(TimeManager.Pause);
                 int day = game.Player.day;
-                Assert.Contains("menubtn is behind UIDevGameSetting", game.Run2("click menubtn", "wait 10"));
+                Assert.Contains("menubtn is behind UIDevGameSetting", game.RunAndRead("click menubtn", "wait 10"));
                 Assert.Equal(day, game.Player.day);
                 Assert.Contains(" Lv.1", game.Label("progress0/processname"));
                 game.Run("slide content/progress0 0.4", "click UIDevGameSetting/content/OKBtn");

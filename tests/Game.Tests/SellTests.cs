@@ -18,7 +18,7 @@ public class SellTests
             game.Run("wait 8.2");
             Assert.Equal(info.rateArrays[3].ToString(), game.Label("content/score3"));
             Assert.NotEqual("", game.Label("content/score3/word"));
-            Assert.Contains("OKBtn is behind UIMessageBox", game.Run2("click UIGameScore/content/OKBtn"));
+            Assert.Contains("OKBtn is behind UIMessageBox", game.RunAndRead("click UIGameScore/content/OKBtn"));
             Assert.Equal("First week sales", game.Label("dialog/dialogName"));
             game.Run("click closebtn", "click UIGameScore/content/OKBtn");
             Assert.False(game.Shown(WindowID.WindowID_GameScore));

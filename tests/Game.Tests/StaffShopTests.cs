@@ -19,7 +19,7 @@ public class StaffShopTests
             Assert.Equal("1/3", game.Label("pagebtn1/Label"));
             string name = game.Label("Grid/0/name");
             game.Run("click Grid/0/OKBtn", "click Grid/2/OKBtn");
-            Assert.Contains("is disabled", game.Run2("click Grid/0/OKBtn"));
+            Assert.Contains("is disabled", game.RunAndRead("click Grid/0/OKBtn"));
             game.Run("click Grid/1/OKBtn");
             Assert.Equal("The office is full", game.Label("toastPanel/toast"));
             Assert.Equal(new[] { 0, 1 }, game.Player.mStaffs.ConvertAll(s => s.index).ToArray());

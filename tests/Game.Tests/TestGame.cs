@@ -61,7 +61,7 @@ public class TestGame : IDisposable
     }
 
     // Runs the commands and gives back what they printed.
-    public string Run2(params string[] lines)
+    public string RunAndRead(params string[] lines)
     {
         int from = Output.ToString().Length;
         Run(lines);
