@@ -85,7 +85,6 @@ public class GameLogic : MonoBehaviour {
         int level = 1;
         int t = 0;
         int d = 200; //等级间隔
-        level = 1;
         while (true)
         {
             // Levels cost a growing amount of exp: level L spans L*200 exp, so level 2 starts at

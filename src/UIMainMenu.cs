@@ -242,9 +242,6 @@ public class UIMainMenu : MonoBehaviour
         this.mSystemSaveBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "systempanel/save").gameObject;
         UIEventListener.Get(this.mSystemSaveBtn).onClick = OnClickBtn;
 
-        this.mSystemSaveBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "systempanel/save").gameObject;
-        UIEventListener.Get(this.mSystemSaveBtn).onClick = OnClickBtn;
-
         this.mSystemNewGameBtn = TinyFrameWork.GameUtility.FindDeepChild(this.gameObject, "systempanel/newgame").gameObject;
         UIEventListener.Get(this.mSystemNewGameBtn).onClick = OnClickBtn;
 
