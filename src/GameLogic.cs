@@ -746,20 +746,20 @@ public class GameLogic : MonoBehaviour {
         long gold = PlayerData.Instance.gold;
         long max = companys[0].cash;
         long min= companys[19].cash;
-       long rand = (long)Mathf.Min(max/10 , 3000000 + 10000000L * day);
+       long ceiling = (long)Mathf.Min(max/10 , 3000000 + 10000000L * day);
        //如果玩家的资金超过了排行榜第20位
         if (gold > min)
         {
             // When the player is above 20th place, the rivals' funding ceiling grows to keep pace.
             // It uses 70% of the larger of the gap above 20th place and the gap to the top.
             long diff = (long)Mathf.Max((gold - min) * 0.7f, Mathf.Abs(max - gold) * 0.7f);
-            rand = (long)Mathf.Max(diff, 3000000  + 10000000L * day);
+            ceiling = (long)Mathf.Max(diff, 3000000  + 10000000L * day);
         }
 
         //遍历全部公司 给这些公司增加经费
        for (int i = 0; i < companys.Count; i++)
        {
-           companys[i].cash += (long)UnityEngine.Random.Range(300000,  rand + 5000000L * day);
+           companys[i].cash += (long)UnityEngine.Random.Range(300000,  ceiling + 5000000L * day);
            
        }
     }
